@@ -1,0 +1,66 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace CommonConverters
+{
+    /// <summary>
+    /// Inverse of BoolToVisibilityConverter: true hides the element and false shows it.
+    /// </summary>
+    public class BoolNegationToVisibilityConverter : IValueConverter
+    {
+        public static readonly BoolToVisibilityConverter Instance = new BoolToVisibilityConverter();
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            object Temp01;
+            Temp01 = Visibility.Collapsed;
+            Visibility parameterCollapsed;
+            // A Visibility passed as the converter parameter picks the hidden state, e.g. Hidden
+            // to keep layout space; anything else means Collapsed.
+            parameterCollapsed = parameter != null && parameter is Visibility
+                                     ? (Visibility)parameter
+                                     : Visibility.Collapsed;
+            if (value is bool)
+            {
+                Temp01 = (bool)value ? parameterCollapsed : Visibility.Visible;
+                return Temp01;
+            }
+
+            if (value is string)
+            {
+                bool Temp02;
+                if (Boolean.TryParse((string)value, out Temp02))
+                {
+                    Temp01 = Temp02 ? parameterCollapsed : Visibility.Visible;
+                    return Temp01;
+                }
+
+                // A string that does not parse as a boolean counts as false, so the element stays
+                // visible.
+                Temp01 = Visibility.Visible;
+                return Temp01;
+            }
+
+            // Any other value, null included, throws.
+            throw new ArgumentNullException();
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            object Temp01;
+            Temp01 = true;
+            if (value is Visibility)
+            {
+                Visibility parameterCollapsed;
+                parameterCollapsed = parameter != null && parameter is Visibility
+                                         ? (Visibility)parameter
+                                         : Visibility.Collapsed;
+                // Only the chosen hidden state maps back to true. Non-Visibility input gives true.
+                Temp01 = (Visibility)value == parameterCollapsed;
+            }
+
+            return Temp01;
+        }
+    }
+}
