@@ -10,7 +10,7 @@ namespace CommonConverters
     /// </summary>
     public class BoolNegationToVisibilityConverter : IValueConverter
     {
-        public static readonly BoolToVisibilityConverter Instance = new BoolToVisibilityConverter();
+        public static readonly BoolNegationToVisibilityConverter Instance = new BoolNegationToVisibilityConverter();
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             object Temp01;

@@ -343,7 +343,7 @@ namespace CommonConverters
 				if (!bool.TryParse(parameter as string, out showUnit))
 					showUnit = true;
 				double value = double.NaN;
-				var unit = new Tuple<int, string>((int)UnitType.External, string.Empty);
+				var unit = new Tuple<int, string>((int)UnitType.Unknown, string.Empty);
 				//empty unit in dictionary for undefined <type> of UnitType(!)
 				if (values.Length > 2) //convert, type and unit
 				{
@@ -951,7 +951,7 @@ namespace CommonConverters
 			AddUnitToSplit(UnitType.Angle, "°", "'");
 			AddUnitToSplit(UnitType.Angle, "'", "\"");
 			AddUnitToSplit(UnitType.Length, "'", "\"");
-			AddUnitToSplit(UnitType.Length2, "'2", "\"2");
+			AddUnitToSplit(UnitType.Area, "'2", "\"2");
 		}
 
 		public static void AddDefaultPrecisions()
@@ -973,14 +973,14 @@ namespace CommonConverters
 			AddUnitDecimalPrecision(UnitType.Length, "ft", 3);
 			AddUnitDecimalPrecision(UnitType.Length, "in", 2);
 
-			AddUnitDecimalPrecision(UnitType.Length2, "m2", 3);
-			AddUnitDecimalPrecision(UnitType.Length2, "dm2", 2);
-			AddUnitDecimalPrecision(UnitType.Length2, "cm2", 1);
-			AddUnitDecimalPrecision(UnitType.Length2, "mm2", 0);
+			AddUnitDecimalPrecision(UnitType.Area, "m2", 3);
+			AddUnitDecimalPrecision(UnitType.Area, "dm2", 2);
+			AddUnitDecimalPrecision(UnitType.Area, "cm2", 1);
+			AddUnitDecimalPrecision(UnitType.Area, "mm2", 0);
 
-			AddUnitDecimalPrecision(UnitType.Length2, "yd2", 3);
-			AddUnitDecimalPrecision(UnitType.Length2, "ft2", 3);
-			AddUnitDecimalPrecision(UnitType.Length2, "in2", 2);
+			AddUnitDecimalPrecision(UnitType.Area, "yd2", 3);
+			AddUnitDecimalPrecision(UnitType.Area, "ft2", 3);
+			AddUnitDecimalPrecision(UnitType.Area, "in2", 2);
 
 			AddUnitDecimalPrecision(UnitType.Force, "lbf", 3);
 			AddUnitDecimalPrecision(UnitType.Force, "lb", 3);
@@ -989,18 +989,18 @@ namespace CommonConverters
 			AddUnitDecimalPrecision(UnitType.Force, "N", 2);
 			AddUnitDecimalPrecision(UnitType.Force, "kN", 5);
 
-			AddUnitDecimalPrecision(UnitType.Density, "pcf", 6);
-			AddUnitDecimalPrecision(UnitType.Density, "pci", 6);
-			AddUnitDecimalPrecision(UnitType.Density, "kcf", 3);
-			AddUnitDecimalPrecision(UnitType.Density, "kci", 3);
-			AddUnitDecimalPrecision(UnitType.Density, "lbf/ft3", 3);
-			AddUnitDecimalPrecision(UnitType.Density, "lb/in3", 3);
-			AddUnitDecimalPrecision(UnitType.Density, "ip/ft3", 3);
-			AddUnitDecimalPrecision(UnitType.Density, "ip/in3", 3);
-			AddUnitDecimalPrecision(UnitType.Density, "kip/in3", 6);
-			AddUnitDecimalPrecision(UnitType.Density, "kip/ft3", 6);
-			AddUnitDecimalPrecision(UnitType.Density, "N/m3", 2);
-			AddUnitDecimalPrecision(UnitType.Density, "kN/m3", 5);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "pcf", 6);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "pci", 6);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "kcf", 3);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "kci", 3);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "lbf/ft3", 3);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "lb/in3", 3);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "ip/ft3", 3);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "ip/in3", 3);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "kip/in3", 6);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "kip/ft3", 6);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "N/m3", 2);
+			AddUnitDecimalPrecision(UnitType.ForceDensity, "kN/m3", 5);
 
 			AddUnitDecimalPrecision(UnitType.Pressure, "psf", 3);
 			AddUnitDecimalPrecision(UnitType.Pressure, "psi", 3);
@@ -1015,22 +1015,22 @@ namespace CommonConverters
 			AddUnitDecimalPrecision(UnitType.Pressure, "MPa", 5);
 			AddUnitDecimalPrecision(UnitType.Pressure, "GPa", 5);
 			
-			AddUnitDecimalPrecision(UnitType.Moment, "lb-ft", 3);
-			AddUnitDecimalPrecision(UnitType.Moment, "lb-in", 3);
-			AddUnitDecimalPrecision(UnitType.Moment, "lbf-ft", 3);
-			AddUnitDecimalPrecision(UnitType.Moment, "lbf-in", 3);
-			AddUnitDecimalPrecision(UnitType.Moment, "ip-ft", 3);
-			AddUnitDecimalPrecision(UnitType.Moment, "ip-in", 3);
-			AddUnitDecimalPrecision(UnitType.Moment, "kip-ft", 6);
-			AddUnitDecimalPrecision(UnitType.Moment, "kip-in", 6);
-			AddUnitDecimalPrecision(UnitType.Moment, "N-m", 2);
-			AddUnitDecimalPrecision(UnitType.Moment, "kN-m", 5);
+			AddUnitDecimalPrecision(UnitType.Torque, "lb-ft", 3);
+			AddUnitDecimalPrecision(UnitType.Torque, "lb-in", 3);
+			AddUnitDecimalPrecision(UnitType.Torque, "lbf-ft", 3);
+			AddUnitDecimalPrecision(UnitType.Torque, "lbf-in", 3);
+			AddUnitDecimalPrecision(UnitType.Torque, "ip-ft", 3);
+			AddUnitDecimalPrecision(UnitType.Torque, "ip-in", 3);
+			AddUnitDecimalPrecision(UnitType.Torque, "kip-ft", 6);
+			AddUnitDecimalPrecision(UnitType.Torque, "kip-in", 6);
+			AddUnitDecimalPrecision(UnitType.Torque, "N-m", 2);
+			AddUnitDecimalPrecision(UnitType.Torque, "kN-m", 5);
 
-			// Empty and null unit names get their own entries. ConvertStatic uses an External unit
+			// Empty and null unit names get their own entries. ConvertStatic uses an Unknown unit
 			// with an empty name when no unit is bound, and "as string" can give a null name.
-			AddUnitDecimalPrecision(UnitType.None, string.Empty, 0);
-			AddUnitDecimalPrecision(UnitType.External, string.Empty, 15);
-			AddUnitDecimalPrecision(UnitType.External, null, 15);
+			AddUnitDecimalPrecision(UnitType.NoUnit, string.Empty, 0);
+			AddUnitDecimalPrecision(UnitType.Unknown, string.Empty, 15);
+			AddUnitDecimalPrecision(UnitType.Unknown, null, 15);
 		}
 
 		public static void AddDefaultDenominators()
@@ -1039,8 +1039,8 @@ namespace CommonConverters
 			// returns 1 for all other units, which selects decimal output.
 			AddDenominator(UnitType.Length, "'", 8);
 			AddDenominator(UnitType.Length, "\"", 8);
-			AddDenominator(UnitType.Length2, "'2", 8);
-			AddDenominator(UnitType.Length2, "\"2", 8);
+			AddDenominator(UnitType.Area, "'2", 8);
+			AddDenominator(UnitType.Area, "\"2", 8);
 			AddDenominator(UnitType.Angle, "°", 8);
 			AddDenominator(UnitType.Angle, "'", 8);
 			AddDenominator(UnitType.Angle, "\"", 8);

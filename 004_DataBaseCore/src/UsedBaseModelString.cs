@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using AutoDataGrid.Models.Events.ArgEvent;
 using AutoDataGrid.Models.Tuple;
 using AutoDataGrid.Models.Tuple.SpecializedOverrides;
 

@@ -510,21 +510,20 @@ namespace CommonConverters
             _baseUnits[temperature] = "°C";
             var scaleValues = _scaleValues[temperature];
             var deltaValues = _deltaValues[temperature];
-            // The scale is 1 for both Celsius and Kelvin; only the delta tells them apart.
+            // As in the other tables, a value in a unit goes to the base unit as value * scale +
+            // delta. The scale is 1 for both Celsius and Kelvin; only the delta tells them apart.
             // Celsius, the base unit, has delta 0.
             scaleValues.Add("°C", 1);
             scaleValues.Add("K", 1);
-            scaleValues.Add("°F", 1.8);
+            scaleValues.Add("°F", 1 / 1.8);
 
             // A delta entry is given explicitly for each of the three units, so UnitDeltaFactor
             // never falls back to its default for temperature.
-            deltaValues.Add("K", 273.15);
+            deltaValues.Add("K", -273.15);
             deltaValues.Add("°C", 0);
-            deltaValues.Add("°F", 32);
-            // °K = (°C + 273.15)
-            // °F = °C × 1.8 + 32
-            // °C = (°F - 32) / 1.8
-            // °F = (°C * 9/5) + 32
+            deltaValues.Add("°F", -32 / 1.8);
+            // °C = K - 273.15
+            // °C = (°F - 32) / 1.8 = °F / 1.8 - 32 / 1.8
 
             TemperatureAvailable();
         }
@@ -1749,8 +1748,11 @@ namespace CommonConverters
         /// <param name="targetUnit">Целевая единица измерения</param>
         public static double DeltaFactor(int type, string unit, string targetUnit, double? scale = null)
         {
+            // A value in targetUnit becomes value * scale + delta in unit: both deltas take it
+            // through the base unit, and the difference is divided by the factor of unit, which
+            // is the targetUnit factor over the scale.
             if (unit != targetUnit)
-                return UnitDeltaFactor(type, targetUnit) - UnitDeltaFactor(type, unit) * (scale ?? ScaleFactor(type, unit, targetUnit));
+                return (UnitDeltaFactor(type, targetUnit) - UnitDeltaFactor(type, unit)) * (scale ?? ScaleFactor(type, unit, targetUnit)) / UnitScaleFactor(type, targetUnit);
             return 0;
         }
 
@@ -1762,12 +1764,8 @@ namespace CommonConverters
         public static double BaseDeltaFactor(int type, string targetUnit, double? scale = null)
         {
             CheckType(targetUnit, ref type);
-            var baseUnit = _baseUnits[type];
-            // The delta is the targetUnit delta minus the base-unit delta multiplied by the scale.
             // The base unit itself gives 0.
-            if (baseUnit != targetUnit)
-                return UnitDeltaFactor(type, targetUnit) - UnitDeltaFactor(type, baseUnit) * (scale ?? ScaleFactor(type, baseUnit, targetUnit));
-            return 0;
+            return DeltaFactor(type, _baseUnits[type], targetUnit, scale);
         }
         /// <summary>
         /// Смещение нуля единицы измерения относительно базовой единицы
@@ -1776,8 +1774,9 @@ namespace CommonConverters
         /// <param name="targetUnit">Целевая единица измерения</param>
         public static double TargetDeltaFactor(int type, string targetUnit, double? scale = null)
         {
-            // This is only the sign-reversed base delta; the scale is not inverted.
-            return -BaseDeltaFactor(type, targetUnit, scale);
+            // The counterpart of BaseDeltaFactor, as TargetScaleFactor is of BaseScaleFactor.
+            CheckType(targetUnit, ref type);
+            return DeltaFactor(type, targetUnit, _baseUnits[type], scale);
         }
         /// <summary>
         /// Установка единицы измерения по умолчанию

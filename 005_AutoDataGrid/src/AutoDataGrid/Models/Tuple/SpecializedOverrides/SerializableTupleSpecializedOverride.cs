@@ -5,7 +5,6 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     using System.Linq;
     using System.Reflection;
     using System.Xml.Serialization;
-    using Models.Tuple.Unit;
 
     /// <summary>
     /// Unit specific value.

@@ -161,7 +161,6 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     using System;
     using System.Collections.Generic;
     using System.Xml.Serialization;
-    using AutoDataGrid.Models.Tuple.Unit;
 
     /// <summary>
     /// Represents variants specific value.
@@ -348,7 +347,6 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     using System;
     using System.Collections.Generic;
     using System.Xml.Serialization;
-    using Models.Tuple.Unit;
 
     /// <summary>
     /// Specific for unit value variants.

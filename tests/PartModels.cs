@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using AutoDataGrid.Models.Tuple.SpecializedOverrides;
+using CommonConverters;
+using DataBaseCore;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PartsDatabase.Tests
+{
+    // The models a caller of the library defines: a catalogue part, a used part that refers to it
+    // by name, and the management model that registers their tables.
+    public class PartModel : BaseModelString
+    {
+        public BaseValueTypeUnit Weight { get; set; } = new BaseValueTypeUnit(0, (int)UnitType.Mass, "kg");
+
+        public string Material { get; set; }
+    }
+
+    public class UsedPartModel : UsedBaseModelString
+    {
+        public UsedPartModel() { }
+
+        public UsedPartModel(UsedPartModel reference) : base(reference)
+        {
+            Weight = reference.Weight;
+            Material = reference.Material;
+            Count = reference.Count;
+        }
+
+        public BaseValueTypeUnit Weight { get; set; }
+
+        public string Material { get; set; }
+
+        public int Count { get; set; }
+
+        public override UsedBaseModel Clone() => new UsedPartModel(this);
+    }
+
+    public class PartsManagementModel : ManagementModel
+    {
+        public override void SetDataTables()
+        {
+            BaseObjectTables.Add(new List<BaseModel>(), typeof(PartModel));
+            UsedObjectTables.Add(new List<UsedBaseModel>(), typeof(UsedPartModel));
+        }
+    }
+}
