@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using AutoDataGrid.Models.Tuple.SpecializedOverrides;
 using CommonConverters;
 using DataBaseCore;
@@ -10,11 +11,20 @@ namespace PartsDatabase.Tests
 {
     // The models a caller of the library defines: a catalogue part, a used part that refers to it
     // by name, and the management model that registers their tables.
-    public class PartModel : BaseModelString
+    public class PartModel : BaseModelString, IDataErrorInfo
     {
         public BaseValueTypeUnit Weight { get; set; } = new BaseValueTypeUnit(0, (int)UnitType.Mass, "kg");
 
         public string Material { get; set; }
+
+        string IDataErrorInfo.Error => null;
+
+        string IDataErrorInfo.this[string column] => column == "Name" && string.IsNullOrWhiteSpace(Name) ? "A part needs a name" : null;
+    }
+
+    // A second catalogue type, shown in a category of its own.
+    public class ToolModel : BaseModelString
+    {
     }
 
     public class UsedPartModel : UsedBaseModelString
@@ -26,6 +36,7 @@ namespace PartsDatabase.Tests
             Weight = reference.Weight;
             Material = reference.Material;
             Count = reference.Count;
+            Components = reference.Components;
         }
 
         public BaseValueTypeUnit Weight { get; set; }
@@ -33,6 +44,9 @@ namespace PartsDatabase.Tests
         public string Material { get; set; }
 
         public int Count { get; set; }
+
+        // The used parts an assembly is made of, shown as a nested grid.
+        public List<UsedPartModel> Components { get; set; } = new List<UsedPartModel>();
 
         public override UsedBaseModel Clone() => new UsedPartModel(this);
     }

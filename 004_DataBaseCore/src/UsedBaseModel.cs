@@ -193,7 +193,17 @@ namespace DataBaseCore
                 }
                 return _usedName;
             }
-            protected set { _usedName = value; }
+            protected set
+            {
+                _usedName = value;
+                // A name chosen among the variants becomes the entry's name, and the master's
+                // properties are copied.
+                if (value != null && !Equals(value.Item1, _name))
+                {
+                    _name = value.Item1;
+                    SetPropertiesFromSource();
+                }
+            }
         }
 
         [XmlAttribute("Name")]

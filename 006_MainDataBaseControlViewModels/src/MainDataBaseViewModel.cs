@@ -350,6 +350,10 @@ namespace MainDataBaseControl.ViewModels
         public bool ModelsAddRange(IEnumerable<RowViewModel> rows)
         {
             bool result = false;
+            // As in ModelsAdd, the rows' grid is selected first, so that the type's table is that
+            // grid's table.
+            if (rows.Any())
+                SetSelectedGrid(rows.First());
             // Lazy projection, enumerated once by AddModels and again by FirstOrDefault.
             var params1 = rows.Select(item => item.Model);
             if (result = _model.AddModels(params1))

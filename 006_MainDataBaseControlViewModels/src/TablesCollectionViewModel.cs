@@ -6,9 +6,7 @@ using System.Collections.ObjectModel;
 using System.IO.Compression;
 using System.Resources;
 
-using AutoDataGrid.GridActions;
 using AutoDataGrid.ViewModels;
-using AutoDataGrid.UIGridActions;
 using AutoDataGrid.Resources;
 
 using DataBaseCore;
@@ -397,7 +395,7 @@ namespace MainDataBaseControl.ViewModels
 
         public void Validate(ref string message, ref bool result)
         {
-            foreach (var pair in Grids)
+            foreach (var pair in AllGrids)
             {
                 string name = pair.Name;
                 bool local = pair.ValidateProcess(ref message, name);
@@ -412,7 +410,7 @@ namespace MainDataBaseControl.ViewModels
             bool result = true;
 
             string message = null;
-            foreach (var pair in Grids)
+            foreach (var pair in AllGrids)
             {
                 string name = pair.Name;
                 bool local = pair.ValidateProcess(ref message, name);
