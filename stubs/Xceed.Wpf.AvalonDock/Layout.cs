@@ -1,0 +1,221 @@
+// Stand-in for the layout model of the AvalonDock library, written from its callers in
+// 002_AutoDataGridWithWpfToolkitContro: containers hold what is put in them, and Float() and Dock()
+// move a document between its pane and a floating window.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Markup;
+
+namespace Xceed.Wpf.AvalonDock.Layout
+{
+    public interface ILayoutElement
+    {
+    }
+
+    public interface ILayoutContainer : ILayoutElement
+    {
+        IEnumerable<ILayoutElement> Children { get; }
+    }
+
+    public interface ILayoutDocumentPane : ILayoutContainer
+    {
+    }
+
+    /// <summary>
+    /// An element that knows the container it was put in.
+    /// </summary>
+    internal interface ILayoutChild
+    {
+        ILayoutContainer Parent { get; set; }
+    }
+
+    /// <summary>
+    /// Children that are told their container when added, and forget it when removed.
+    /// </summary>
+    internal class LayoutChildren<T> : ObservableCollection<T>
+    {
+        private readonly ILayoutContainer _owner;
+
+        public LayoutChildren(ILayoutContainer owner)
+        {
+            _owner = owner;
+        }
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            var child = item as ILayoutChild;
+            if (child != null)
+            {
+                child.Parent = _owner;
+            }
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            var child = this[index] as ILayoutChild;
+            if (child != null)
+            {
+                child.Parent = null;
+            }
+            base.RemoveItem(index);
+        }
+    }
+
+    /// <summary>
+    /// The root of a layout: its panel and its floating windows.
+    /// </summary>
+    [ContentProperty("RootPanel")]
+    public class LayoutRoot : ILayoutContainer
+    {
+        private LayoutPanel _rootPanel;
+
+        public LayoutRoot()
+        {
+            FloatingWindows = new LayoutChildren<LayoutFloatingWindow>(this);
+        }
+
+        public LayoutPanel RootPanel
+        {
+            get { return _rootPanel; }
+            set
+            {
+                _rootPanel = value;
+                ((ILayoutChild)value).Parent = this;
+            }
+        }
+
+        public ObservableCollection<LayoutFloatingWindow> FloatingWindows { get; }
+
+        IEnumerable<ILayoutElement> ILayoutContainer.Children
+        {
+            get { return new ILayoutElement[] { RootPanel }.Concat(FloatingWindows); }
+        }
+    }
+
+    [ContentProperty("Children")]
+    public class LayoutPanel : ILayoutContainer, ILayoutChild
+    {
+        public LayoutPanel()
+        {
+            Children = new LayoutChildren<ILayoutElement>(this);
+        }
+
+        public ObservableCollection<ILayoutElement> Children { get; }
+
+        IEnumerable<ILayoutElement> ILayoutContainer.Children => Children;
+
+        ILayoutContainer ILayoutChild.Parent { get; set; }
+    }
+
+    [ContentProperty("Children")]
+    public class LayoutDocumentPaneGroup : ILayoutContainer, ILayoutChild
+    {
+        public LayoutDocumentPaneGroup()
+        {
+            Children = new LayoutChildren<ILayoutDocumentPane>(this);
+        }
+
+        public ObservableCollection<ILayoutDocumentPane> Children { get; }
+
+        IEnumerable<ILayoutElement> ILayoutContainer.Children => Children;
+
+        ILayoutContainer ILayoutChild.Parent { get; set; }
+    }
+
+    [ContentProperty("Children")]
+    public class LayoutDocumentPane : ILayoutDocumentPane, ILayoutChild
+    {
+        public LayoutDocumentPane()
+        {
+            Children = new LayoutChildren<ILayoutElement>(this);
+        }
+
+        public ObservableCollection<ILayoutElement> Children { get; }
+
+        IEnumerable<ILayoutElement> ILayoutContainer.Children => Children;
+
+        ILayoutContainer ILayoutChild.Parent { get; set; }
+    }
+
+    /// <summary>
+    /// A window that holds floating documents.
+    /// </summary>
+    public class LayoutFloatingWindow : ILayoutContainer, ILayoutChild
+    {
+        public LayoutFloatingWindow()
+        {
+            Children = new LayoutChildren<ILayoutElement>(this);
+        }
+
+        public ObservableCollection<ILayoutElement> Children { get; }
+
+        IEnumerable<ILayoutElement> ILayoutContainer.Children => Children;
+
+        ILayoutContainer ILayoutChild.Parent { get; set; }
+    }
+
+    public class LayoutDocument : ILayoutElement, ILayoutChild
+    {
+        private ILayoutContainer _parent;
+        private LayoutDocumentPane _previousPane;
+
+        ILayoutContainer ILayoutChild.Parent
+        {
+            get { return _parent; }
+            set { _parent = value; }
+        }
+
+        public bool IsFloating
+        {
+            get { return _parent is LayoutFloatingWindow; }
+        }
+
+        /// <summary>
+        /// Moves the document from its pane into a new floating window of the layout.
+        /// </summary>
+        public void Float()
+        {
+            var pane = _parent as LayoutDocumentPane;
+            var root = Root(pane);
+            if (pane != null && root != null)
+            {
+                pane.Children.Remove(this);
+                _previousPane = pane;
+                var window = new LayoutFloatingWindow();
+                window.Children.Add(this);
+                root.FloatingWindows.Add(window);
+            }
+        }
+
+        /// <summary>
+        /// Moves the document from its floating window back to the pane it came from, or to the
+        /// layout's first pane.
+        /// </summary>
+        public void Dock()
+        {
+            var window = _parent as LayoutFloatingWindow;
+            var root = Root(window);
+            if (window != null && root != null)
+            {
+                window.Children.Remove(this);
+                root.FloatingWindows.Remove(window);
+                var pane = _previousPane ?? root.RootPanel.Children.OfType<LayoutDocumentPane>().FirstOrDefault();
+                if (pane != null)
+                {
+                    pane.Children.Add(this);
+                }
+            }
+        }
+
+        private static LayoutRoot Root(ILayoutElement element)
+        {
+            while (element != null && !(element is LayoutRoot))
+            {
+                var child = element as ILayoutChild;
+                element = child == null ? null : child.Parent;
+            }
+            return element as LayoutRoot;
+        }
+    }
+}
