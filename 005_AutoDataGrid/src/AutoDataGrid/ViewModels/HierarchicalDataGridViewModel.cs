@@ -39,7 +39,7 @@ namespace AutoDataGrid.ViewModels
         /// </summary>
         protected Type CollectionColumnType(string name)
         {
-            var property = Types[0].GetProperties(DefaultFlags).FirstOrDefault(item => item.Name == name);
+            var property = ParameterViewModel.Property(Types[0], name, DefaultFlags);
             return property != null && ParameterViewModel.IsCollection(property.PropertyType)
                 ? ParameterViewModel.ElementType(property.PropertyType)
                 : null;

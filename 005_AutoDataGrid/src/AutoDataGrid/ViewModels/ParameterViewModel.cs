@@ -33,7 +33,7 @@ namespace AutoDataGrid.ViewModels
                 if (!Equals(_value, value))
                 {
                     var model = Row.Model;
-                    model.GetType().GetProperties(DataGridViewModel.DefaultFlags).First(item => item.Name == Name).SetValue(model, value);
+                    Property(model.GetType(), Name, DataGridViewModel.DefaultFlags).SetValue(model, value);
                     SetValue(value, true);
                     var update = Row.Parent == null ? null : Row.Parent.ModelUpdateInner;
                     if (update != null)
@@ -52,7 +52,7 @@ namespace AutoDataGrid.ViewModels
         {
             object value = null;
             var type = model.GetType();
-            var property = type.GetProperties(flags).FirstOrDefault(item => item.Name == Name && item.GetIndexParameters().Length == 0);
+            var property = Property(type, Name, flags);
             if (property != null)
             {
                 value = property.GetValue(model);
@@ -75,6 +75,15 @@ namespace AutoDataGrid.ViewModels
             {
                 OnPropertyChanged("Value");
             }
+        }
+
+        /// <summary>
+        /// The property of this name, not an indexer; of properties hidden by a derived class, the
+        /// derived one.
+        /// </summary>
+        public static PropertyInfo Property(Type type, string name, BindingFlags flags)
+        {
+            return type.GetProperties(flags).FirstOrDefault(item => item.Name == name && item.GetIndexParameters().Length == 0);
         }
 
         /// <summary>
