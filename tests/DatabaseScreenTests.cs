@@ -186,7 +186,8 @@ namespace PartsDatabase.Tests
             Assert.Same(second, tables.SelectedGrid);
             Assert.True(_model.BaseObjectTables.ContainsKey("Part 2"));
 
-            Assert.True(tables.DeleteTable());
+            // Deleting the selected table leaves neither the grid nor its table behind.
+            Assert.True(tables.DeleteTable(second, true));
             Assert.False(_model.BaseObjectTables.ContainsKey("Part 2"));
             Assert.Equal(new[] { first }, tables.Grids);
             Assert.Same(first, tables.SelectedGrid);
@@ -225,6 +226,47 @@ namespace PartsDatabase.Tests
             Assert.Null(message);
         }
 
+        // Saves both collections into one archive, as the screen's Save does, and loads it back.
+        private static void SaveAndLoad(MainDatabaseViewModel screen, MainDatabaseViewModel loaded)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "PartsDatabase.Tests.zip");
+            using (var stream = new FileStream(file, FileMode.Create))
+            using (var archive = new ZipArchive(stream, ZipArchiveMode.Create))
+            {
+                screen.BaseTables.Save(archive, false);
+                screen.UsedTables.Save(archive, true);
+            }
+
+            loaded.Load(file, true, true);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void SingleFormLoadPutsTheLoadedRecordsInTheModel()
+        {
+            AddParts("Bolt", "Nut");
+            _model.AddModel(new UsedPartModel { Name = "Nut" });
+
+            var loaded = new MainDatabaseViewModelSingle(new PartsManagementModel());
+            SaveAndLoad(new MainDatabaseViewModelSingle(_model), loaded);
+
+            Assert.Equal(new[] { "Bolt", "Nut" }, Choices(loaded.UsedTables.Grids[0].Items[0]).Item2);
+            var row = loaded.BaseTables.Grids[0].AddRow();
+            row.Parameters["Name"].Value = "Nut";
+            Assert.Equal("Nut 1", ((PartModel)row.Model).Name);
+        }
+
+        [Fact]
+        public void ATableRegisteredUnderANameKeepsItThroughSaveAndLoad()
+        {
+            var loaded = new MainDatabaseViewModelVariants(new PartsManagementModel());
+            SaveAndLoad(new MainDatabaseViewModelVariants(new BoltsModel()), loaded);
+
+            var bolts = loaded.GetBaseTable("Bolts", typeof(PartModel));
+            Assert.Equal("Bolts.Part", bolts.Name);
+            Assert.Equal("M8", Assert.Single(bolts.Items).Parameters["Name"].Value);
+        }
+
         [Fact]
         public void SavedArchiveLoadsBackWithTheSameTablesRecordsAndColumns()
         {
@@ -241,18 +283,9 @@ namespace PartsDatabase.Tests
             fitted.Parameters["Count"].Value = 2;
             ((UsedPartModel)fitted.Model).Components.Add(new UsedPartModel { Name = "Bolt" });
 
-            string file = Path.Combine(Path.GetTempPath(), "PartsDatabase.Tests.zip");
-            using (var stream = new FileStream(file, FileMode.Create))
-            using (var archive = new ZipArchive(stream, ZipArchiveMode.Create))
-            {
-                screen.BaseTables.Save(archive, false);
-                screen.UsedTables.Save(archive, true);
-            }
-
             var model = new PartsManagementModel();
             var loaded = new MainDatabaseViewModelVariants(model);
-            loaded.Load(file, true, true);
-            File.Delete(file);
+            SaveAndLoad(screen, loaded);
 
             var loadedParts = Assert.Single(loaded.BaseTables.AllGrids);
             Assert.Equal("Part 1", loadedParts.Name);

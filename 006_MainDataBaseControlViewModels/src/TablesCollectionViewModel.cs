@@ -142,26 +142,27 @@ namespace MainDataBaseControl.ViewModels
                 {
                     string extendedTypeName = _parent.Model.ExtendedTypeNameShort(type);
 
-                    // When the grid name differs from the extended type name, the same table is
-                    // registered under the extended name too. A table is created under the grid
-                    // name first if the model lacks one, so the indexer read that follows cannot
-                    // fail.
-                    if (_selectedGrid.Name != extendedTypeName)
+                    // A table is created under the grid name if the model lacks one, as after a
+                    // load, so the selected grid's records always reach the model. When the grid
+                    // name differs from the extended type name, the same table is registered
+                    // under the extended name too.
+                    // Whether a table is used or base is decided by the first type's name
+                    // starting with "Used".
+                    if (_selectedGrid.Types.First().Name.StartsWith("Used"))
                     {
-                        // Whether a table is used or base is decided by the first type's name
-                        // starting with "Used".
-                        if (_selectedGrid.Types.First().Name.StartsWith("Used"))
-                        {
-                            if (!_parent.Model.UsedObjectTables.ContainsKey(_selectedGrid.Name))
-                                _parent.Model.UsedObjectTables.Add(new List<UsedBaseModel>(), _selectedGrid.SelectedType, _selectedGrid.Name, true);
+                        if (!_parent.Model.UsedObjectTables.ContainsKey(_selectedGrid.Name))
+                            _parent.Model.UsedObjectTables.Add(new List<UsedBaseModel>(), _selectedGrid.SelectedType, _selectedGrid.Name, true);
 
+                        if (_selectedGrid.Name != extendedTypeName)
                             _parent.Model.UsedObjectTables[extendedTypeName] = _parent.Model.UsedObjectTables[_selectedGrid.Name];
-                        }
-                        else
-                        {
-                            if (!_parent.Model.BaseObjectTables.ContainsKey(_selectedGrid.Name))
-                                _parent.Model.BaseObjectTables.Add(new List<BaseModel>(), _selectedGrid.SelectedType, _selectedGrid.Name, true);
+                    }
+                    else
+                    {
+                        if (!_parent.Model.BaseObjectTables.ContainsKey(_selectedGrid.Name))
+                            _parent.Model.BaseObjectTables.Add(new List<BaseModel>(), _selectedGrid.SelectedType, _selectedGrid.Name, true);
 
+                        if (_selectedGrid.Name != extendedTypeName)
+                        {
                             _parent.Model.BaseObjectTables[extendedTypeName] = _parent.Model.BaseObjectTables[_selectedGrid.Name];
 
                             // Only base tables refresh names in the tables that use them.
@@ -355,18 +356,19 @@ namespace MainDataBaseControl.ViewModels
                         if (type != null)
                         {
                             HierarchicalDataGridViewModel grid = null;
+                            string gridName = entry.Name.Remove(entry.Name.LastIndexOf('.', entry.Name.LastIndexOf('.') - 1));
                             if (loadUsed && entry.Name.StartsWith("Used"))
                             {
                                 grid = new HierarchicalDataGridViewModel(null, type, columnsNames);
-                                // The grid name is the entry name up to the first dot with "Used"
-                                // removed. For "UsedPartsModels.UsedPart.ext" this gives
-                                // "PartsModels". A name containing a dot is cut short.
-                                grid.Name = entry.Name.Split('.')[0].Replace("Used", string.Empty);
+                                // The grid name is the entry name less its ".<type name>.<extension>"
+                                // ending and its leading "Used". For "UsedRacks.Gear.UsedGearModel.xml"
+                                // this gives "Racks.Gear".
+                                grid.Name = gridName.Substring("Used".Length);
                             }
                             else if (loadBase)
                             {
                                 grid = new HierarchicalDataGridViewModel(null, type, columnsNames);
-                                grid.Name = entry.Name.Split('.')[0];
+                                grid.Name = gridName;
                             }
 
                             if (grid != null)
@@ -529,14 +531,15 @@ namespace MainDataBaseControl.ViewModels
             bool result = false;
 
             // The selection is switched so that the parameterless DeleteTable acts on the given
-            // grid, then restored. Restoring a grid that was just deleted still selects it, and
-            // each switch raises the selection notifications.
+            // grid, then restored, unless the previous selection was the grid just deleted. Each
+            // switch raises the selection notifications.
             var prevGrid = SelectedGrid;
 
             SelectedGrid = grid;
             result = DeleteTable(removeFromModel);
 
-            SelectedGrid = prevGrid;
+            if (prevGrid != grid)
+                SelectedGrid = prevGrid;
 
             return result;
         }
