@@ -160,6 +160,11 @@ namespace Xceed.Wpf.AvalonDock.Layout
         private ILayoutContainer _parent;
         private LayoutDocumentPane _previousPane;
 
+        /// <summary>
+        /// What the document shows: an item of the manager's DocumentsSource.
+        /// </summary>
+        public object Content { get; set; }
+
         ILayoutContainer ILayoutChild.Parent
         {
             get { return _parent; }

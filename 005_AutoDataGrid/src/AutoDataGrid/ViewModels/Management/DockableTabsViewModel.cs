@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+
 namespace AutoDataGrid.ViewModels.Management
 {
     /// <summary>
@@ -12,10 +14,11 @@ namespace AutoDataGrid.ViewModels.Management
     }
 
     /// <summary>
-    /// A group of tabs: the selected tab and how its documents are docked.
+    /// A group of tabs: its tabs, the selected tab and how its documents are docked.
     /// </summary>
     public class DockableTabsViewModel : SelectableViewModel
     {
+        protected ObservableCollection<TabViewModel> _items = new ObservableCollection<TabViewModel>();
         protected TabViewModel _selectedItem;
         protected DockOptions _dockOptions;
 
@@ -23,6 +26,14 @@ namespace AutoDataGrid.ViewModels.Management
         /// Followed by every tab group left at DockOptions.UserDefined.
         /// </summary>
         public static DockOptions CommonDockOptions { get; set; }
+
+        /// <summary>
+        /// The tabs of the group, that a docking control shows.
+        /// </summary>
+        public ObservableCollection<TabViewModel> Items
+        {
+            get { return _items; }
+        }
 
         public TabViewModel SelectedItem
         {
