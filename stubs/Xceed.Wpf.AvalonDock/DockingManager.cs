@@ -108,9 +108,7 @@ namespace Xceed.Wpf.AvalonDock
                 _documents.Remove(document);
             }
 
-            var firstPane = Layout == null || Layout.RootPanel == null
-                ? null
-                : Layout.RootPanel.Children.OfType<LayoutDocumentPane>().FirstOrDefault();
+            var firstPane = Layout == null ? null : Layout.FirstDocumentPane;
             if (firstPane != null)
             {
                 foreach (var item in items.Where(item => !_documents.Any(document => document.Content == item)))

@@ -87,6 +87,14 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
         public ObservableCollection<LayoutFloatingWindow> FloatingWindows { get; }
 
+        /// <summary>
+        /// The first document pane of the root panel, where documents are docked by default.
+        /// </summary>
+        internal LayoutDocumentPane FirstDocumentPane
+        {
+            get { return RootPanel == null ? null : RootPanel.Children.OfType<LayoutDocumentPane>().FirstOrDefault(); }
+        }
+
         IEnumerable<ILayoutElement> ILayoutContainer.Children
         {
             get { return new ILayoutElement[] { RootPanel }.Concat(FloatingWindows); }
@@ -205,7 +213,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
             {
                 window.Children.Remove(this);
                 root.FloatingWindows.Remove(window);
-                var pane = _previousPane ?? root.RootPanel.Children.OfType<LayoutDocumentPane>().FirstOrDefault();
+                var pane = _previousPane ?? root.FirstDocumentPane;
                 if (pane != null)
                 {
                     pane.Children.Add(this);
