@@ -101,66 +101,41 @@ namespace Xceed.Wpf.AvalonDock.Layout
         }
     }
 
+    /// <summary>
+    /// A container that holds its children in a collection and knows the container it was put in.
+    /// </summary>
     [ContentProperty("Children")]
-    public class LayoutPanel : ILayoutContainer, ILayoutChild
+    public abstract class LayoutGroup<T> : ILayoutContainer, ILayoutChild where T : class, ILayoutElement
     {
-        public LayoutPanel()
+        protected LayoutGroup()
         {
-            Children = new LayoutChildren<ILayoutElement>(this);
+            Children = new LayoutChildren<T>(this);
         }
 
-        public ObservableCollection<ILayoutElement> Children { get; }
+        public ObservableCollection<T> Children { get; }
 
         IEnumerable<ILayoutElement> ILayoutContainer.Children => Children;
 
         ILayoutContainer ILayoutChild.Parent { get; set; }
     }
 
-    [ContentProperty("Children")]
-    public class LayoutDocumentPaneGroup : ILayoutContainer, ILayoutChild
+    public class LayoutPanel : LayoutGroup<ILayoutElement>
     {
-        public LayoutDocumentPaneGroup()
-        {
-            Children = new LayoutChildren<ILayoutDocumentPane>(this);
-        }
-
-        public ObservableCollection<ILayoutDocumentPane> Children { get; }
-
-        IEnumerable<ILayoutElement> ILayoutContainer.Children => Children;
-
-        ILayoutContainer ILayoutChild.Parent { get; set; }
     }
 
-    [ContentProperty("Children")]
-    public class LayoutDocumentPane : ILayoutDocumentPane, ILayoutChild
+    public class LayoutDocumentPaneGroup : LayoutGroup<ILayoutDocumentPane>
     {
-        public LayoutDocumentPane()
-        {
-            Children = new LayoutChildren<ILayoutElement>(this);
-        }
+    }
 
-        public ObservableCollection<ILayoutElement> Children { get; }
-
-        IEnumerable<ILayoutElement> ILayoutContainer.Children => Children;
-
-        ILayoutContainer ILayoutChild.Parent { get; set; }
+    public class LayoutDocumentPane : LayoutGroup<ILayoutElement>, ILayoutDocumentPane
+    {
     }
 
     /// <summary>
     /// A window that holds floating documents.
     /// </summary>
-    public class LayoutFloatingWindow : ILayoutContainer, ILayoutChild
+    public class LayoutFloatingWindow : LayoutGroup<ILayoutElement>
     {
-        public LayoutFloatingWindow()
-        {
-            Children = new LayoutChildren<ILayoutElement>(this);
-        }
-
-        public ObservableCollection<ILayoutElement> Children { get; }
-
-        IEnumerable<ILayoutElement> ILayoutContainer.Children => Children;
-
-        ILayoutContainer ILayoutChild.Parent { get; set; }
     }
 
     public class LayoutDocument : ILayoutElement, ILayoutChild
