@@ -291,7 +291,16 @@ namespace AutoDataGridWithSyncfusion.Controls
         private void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Removals run before additions, so a Replace swaps the tab. A Move removes the tab
-            // and adds it back at index 0.
+            // and adds it back at index 0. A Reset carries no old items, so every tab goes and
+            // the list's items get theirs again.
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                Manager.Children.Clear();
+                foreach (var item in (IList)sender)
+                {
+                    AddItem(item);
+                }
+            }
             if (e.OldItems != null)
             {
                 foreach (var item in e.OldItems)
@@ -393,10 +402,9 @@ namespace AutoDataGridWithSyncfusion.Controls
             if (element != null)
             {
                 var viewModel = element.DataContext as TabViewModel;
-                if (viewModel != null && viewModel.Tabs != null)
+                if (viewModel != null && viewModel.Tabs != null && viewModel.Tabs.SelectedItem == viewModel)
                 {
-                    // This clears the selection even when another tab is the one currently
-                    // selected.
+                    // Only this tab's own selection is cleared; another selected tab keeps it.
                     viewModel.Tabs.SelectedItem = null;
                 }
             }
