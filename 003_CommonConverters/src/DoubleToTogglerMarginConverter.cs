@@ -20,9 +20,8 @@ namespace CommonConverters
             {
                 Thickness val;
                 val = (Thickness)value;
-                // Returns the largest side rather than undoing the 7/12 scaling. A non-Thickness
-                // value gives 0.
-                return Math.Max(Math.Max(val.Right, val.Top), Math.Max(val.Bottom, val.Left));
+                // Undoes the 7/12 scaling of the largest side. A non-Thickness value gives 0.
+                return Math.Max(Math.Max(val.Right, val.Top), Math.Max(val.Bottom, val.Left)) * 12d / 7d;
             }
             catch
             {

@@ -445,8 +445,9 @@ namespace CommonConverters
 						noConversion = true; //if not numerical, then do not check units
 
 					// The sign comes from the leading number only. Later parts are added with the
-					// same sign, so "-2 ' 6 \"" gives -2.5 ft, not -1.5.
-					double sign = result >= 0 ? 1 : -1;
+					// same sign, so "-2 ' 6 \"" gives -2.5 ft, not -1.5. A leading "-0" counts as
+					// negative, as the split display writes values between -1 and 0.
+					double sign = double.IsNegative(result) ? -1 : 1;
 					if (splitted.Length > 2 && !string.IsNullOrWhiteSpace(splitted[2]))
 					{
 						// A unit in the second position means a compound entry such as "5 ' 3 \"".
@@ -668,7 +669,7 @@ namespace CommonConverters
 							{
 								UnitConverter.CheckType(splitted[1], ref type);
 								scale = UnitConverter.ScaleFactorSet(ref type, splitted[1], values[1]);
-								ConvertBackSplitted(ref valueSplit, splitted, sign, culture, usedUnits, ref type, 2);
+								ConvertBackSplitted(ref valueSplit, splitted, 1, culture, usedUnits, ref type, 2);
 							}
 							else
 							{
@@ -683,12 +684,13 @@ namespace CommonConverters
 								if (splitted.Length > 3 && !string.IsNullOrWhiteSpace(splitted[3]) && _unitsToSplit.ContainsKey(new Tuple<int, string>(type, splitted[2])))
 								{
 									UnitConverter.CheckType(splitted[2], ref type);
-									ConvertBackSplitted(ref valueSplit, splitted, sign, culture, usedUnits, ref type, 3);
+									ConvertBackSplitted(ref valueSplit, splitted, 1, culture, usedUnits, ref type, 3);
 								}
 							}
 
 							// Sub-unit amounts are divided by the scale to express them in the
-							// main unit, then added with the leading sign.
+							// main unit, then added with the leading sign. Deeper parts were summed
+							// into valueSplit unsigned, so the sign is applied once.
 							current += valueSplit / scale * sign;
 						}
 						else
@@ -786,7 +788,8 @@ namespace CommonConverters
 						new string[] { _mainSeparator },
 						StringSplitOptions.RemoveEmptyEntries);
 				input = string.Empty;
-				for (var i = 0; i < splitted.Length - 1; i++)
+				var i = 0;
+				for (; i < splitted.Length - 1; i++)
 				{
 					CorrectNumberString(ref splitted[i], culture);
 					double num;
@@ -812,8 +815,9 @@ namespace CommonConverters
 						}
 					}
 				}
-				// The last token was not processed in the loop and is appended unchanged.
-				input += splitted[splitted.Length - 1];
+				// The last token, unless the loop took it as a number after a unit, is appended unchanged.
+				if (i == splitted.Length - 1)
+					input += splitted[i];
 			}
 			else if (usedUnits.Count == 0)
 			{
