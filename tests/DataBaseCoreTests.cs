@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using AutoDataGrid.Models.Tuple.SpecializedOverrides;
@@ -70,6 +71,17 @@ namespace PartsDatabase.Tests
             used.Material = null;
             _model.SetConnections();
             Assert.Equal("brass", used.Material);
+
+            // The model the caller passes is the one read, even when another was set up since.
+            var moved = new UsedPartModel { Name = "Bolt" };
+            new PartsManagementModel();
+            moved.UpdateModel(_model);
+            Assert.Equal("steel", moved.Material);
+
+            // An entry with no name yet copies nothing.
+            var label = new UsedLabelModel();
+            label.UpdateModel(_model);
+            Assert.Null(label.Name);
         }
 
         [Fact]
@@ -84,6 +96,14 @@ namespace PartsDatabase.Tests
             Assert.Equal("Bolt 1", nut.Name);
             Assert.Equal(new[] { "Bolt", "Bolt 1" }, used.UsedName.Item2);
             Assert.False(nut.UpdateReferences(_model));
+
+            // A hierarchical table whose root has no parent still gets the fresh choices.
+            string name = "Tree";
+            var root = new UsedSubPartModel { Name = "Bolt" };
+            _model.InitUsedGrid(ref name, typeof(UsedSubPartModel), new List<UsedBaseModel> { root }, true);
+            nut.Name = "Nut";
+            Assert.False(nut.UpdateReferences(_model));
+            Assert.Equal(new[] { "Bolt", "Nut" }, root.UsedName.Item2);
         }
 
         [Fact]
@@ -103,6 +123,20 @@ namespace PartsDatabase.Tests
             var named = AddUsed("Bolt");
             Assert.False(named.MakeNameCustom("Count", _model));
             Assert.Equal("Bolt", named.Name);
+
+            // So does a name set after construction, as loading sets it.
+            var loaded = new UsedPartModel { Name = "Bolt" };
+            Assert.False(loaded.MakeNameCustom("Count", _model));
+            Assert.Equal("Bolt", loaded.Name);
+            var slot = new UsedSlotModel { Name = 5 };
+            Assert.False(slot.MakeNameCustom("Name", _model));
+            Assert.Equal(5, slot.Name);
+
+            // Without a used table for the type, only the master names are avoided.
+            Assert.True(_model.UsedObjectTables.Remove("Part"));
+            var blank = new UsedPartModel();
+            Assert.True(blank.MakeNameCustom("Material", _model));
+            Assert.EndsWith(" 1", blank.Name);
         }
 
         [Fact]
@@ -119,6 +153,14 @@ namespace PartsDatabase.Tests
 
             Assert.True(_model.RemoveModels(new object[] { used }));
             Assert.Empty(_model.UsedObjectTables["Part"].List);
+
+            // A table a grid keeps in its own collection loses the record too.
+            string name = "Bolts";
+            var nut = new PartModel { Name = "M8" };
+            var bolts = new ObservableCollection<BaseModel> { nut };
+            _model.InitBaseGrid(ref name, typeof(PartModel), bolts, true);
+            Assert.True(_model.RemoveModel(nut, "Bolts.Part"));
+            Assert.Empty(bolts);
         }
 
         [Fact]
@@ -145,6 +187,9 @@ namespace PartsDatabase.Tests
             _model.InitBaseGrid(ref name, typeof(PartModel), ref more, true);
             Assert.Same(bolts, more);
             Assert.Equal(2, bolts.Count);
+
+            name = "Flat";
+            Assert.False(_model.InitBaseGrid(ref name, typeof(PartModel), new List<BaseModel>(), false).Value.SupportHierarchical);
 
             name = "Fitted";
             Assert.Equal("Fitted.Part", _model.InitUsedGrid(ref name, typeof(UsedPartModel), new List<UsedBaseModel>(), true).Key);

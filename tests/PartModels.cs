@@ -51,6 +51,30 @@ namespace PartsDatabase.Tests
         public override UsedBaseModel Clone() => new UsedPartModel(this);
     }
 
+    // A used part under a parent part, as a hierarchical table holds it; a root has none.
+    public class UsedSubPartModel : UsedPartModel
+    {
+        public UsedPartModel Parent { get; set; }
+    }
+
+    // A used record named by number.
+    public class UsedSlotModel : UsedBaseModelInt
+    {
+        public override UsedBaseModel Clone() => new UsedSlotModel();
+    }
+
+    // A used record named by a string through the generic template alone.
+    public class UsedLabelModel : UsedBaseModelTemplate<string>
+    {
+        public override UsedBaseModel Clone() => throw new System.NotSupportedException();
+        protected override bool IsEmptyName() => throw new System.NotSupportedException();
+        protected override void SetDefaultName() => throw new System.NotSupportedException();
+        protected override string CreateCustomName(ref int count, string custom = null) => throw new System.NotSupportedException();
+        protected override void SetNameReference<M>(IList<M> table, M reference, ref string targetName, ref bool result, bool number = false) => throw new System.NotSupportedException();
+        protected override void SetNameOther<M>(IList<M> table, ref string targetName, ref bool result, string custom = null, bool number = false) => throw new System.NotSupportedException();
+        protected override void SetNameOther(IEnumerable<string> table, ref string targetName, ref bool result, string custom = null, bool number = false) => throw new System.NotSupportedException();
+    }
+
     public class PartsManagementModel : ManagementModel
     {
         public override void SetDataTables()

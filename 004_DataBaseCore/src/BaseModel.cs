@@ -168,9 +168,8 @@ namespace DataBaseCore
                                             foreach (var prop in props)
                                             {
                                                 var value = prop.GetValue(sameHeric2) as UsedBaseModel;
-                                                // The property value is not null-checked, so every
-                                                // matching property must hold an instance.
-                                                value.SetPartName(baseList);
+                                                // An unset property, such as a root's parent, is skipped.
+                                                value?.SetPartName(baseList);
                                             }
                                         }
                                     }

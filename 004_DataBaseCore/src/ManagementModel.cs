@@ -150,7 +150,7 @@ namespace DataBaseCore
 			if ( obj != null  &&  tables != null ) {
 				var key = obj.ProperTypeName ();
 				if ( tables.ContainsKey (key) ) {
-					var list = tables[key].List as List <T>;
+					var list = tables[key].List;
 					if (list != null)
 						result = list.Remove (obj);
 				}
@@ -158,7 +158,7 @@ namespace DataBaseCore
 				// The type table is tried first, then the named one, since a record may live in a
 				// custom table.
 				if ( !result  &&  tableName != null  &&   tables.ContainsKey (tableName) ) {
-					var list = tables[tableName].List as List <T>;
+					var list = tables[tableName].List;
 					if (list != null)
 						result = list.Remove (obj);
 				}
@@ -364,7 +364,7 @@ namespace DataBaseCore
 					foreach (var item in objects)
 						this[tableKey].List.Add (item);
 			} else
-				Add (tableKey, new TableModel<T> (objects, type));
+				Add (tableKey, new TableModel<T> (objects, type, supportHierarchical));
 
 			// Catalogue types always get an empty default table under their short type name, which
 			// AddModel falls back to.

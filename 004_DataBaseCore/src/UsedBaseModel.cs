@@ -78,11 +78,10 @@ namespace DataBaseCore
             FixManagementModel(ref managementModel);
             if (managementModel != null)
             {
-                // Properties are copied only when a name is set. The static model is used here,
-                // not the parameter.
+                // Properties are copied only when a name is set.
                 if (CheckEmptyName())
                 {
-                    SetPropertiesFromSource(BaseModel._managementModel, updateList);
+                    SetPropertiesFromSource(managementModel, updateList);
                 }
             }
         }
@@ -253,7 +252,7 @@ namespace DataBaseCore
         public override bool CheckEmptyName()
         {
             // A default value, such as null for strings or 0 for ints, counts as an empty name.
-            return !_name.Equals(default(T));
+            return !Equals(_name, default(T));
         }
 
         public override M GetBase<M>(IList<M> baseObjects)
@@ -310,9 +309,9 @@ namespace DataBaseCore
                     // of this type. The new name then avoids both.
                     var list = new List<T>(_usedName.Item2);
                     var tableType = ExtendedTypeName(managementModel);
-                    // The indexer is used directly, so the used table for this type must exist.
-                    var usedTable = managementModel.UsedObjectTables[tableType];
-                    var targetList = usedTable.List.Select((item) => (T)item.NameBoxed());
+                    // Without a model or a used table for this type, only the master names count.
+                    var usedTable = managementModel?.UsedObjectTables[tableType];
+                    var targetList = usedTable != null ? usedTable.List.Select((item) => (T)item.NameBoxed()) : Enumerable.Empty<T>();
                     foreach (var item in targetList)
                     {
                         if (!list.Contains(item))
@@ -409,7 +408,7 @@ namespace DataBaseCore
         protected override bool IsEmptyName()
         {
             // Negative or zero names are reset to 0 and treated as empty.
-            if (_usedName.Item1 <= 0)
+            if (_name <= 0)
             {
                 SetDefaultName();
                 return true;

@@ -106,7 +106,7 @@ namespace DataBaseCore
 
 		protected override bool IsEmptyName ()
 		{
-			if ( string.IsNullOrWhiteSpace (_usedName.Item1) ) {
+			if ( string.IsNullOrWhiteSpace (_name) ) {
 				SetDefaultName ();
 				return true;
 			}
