@@ -9,7 +9,7 @@ namespace DataBaseCore
     /// Master record whose name of type T is kept unique within its table.
     /// </summary>
     [Serializable]
-    [XmlType("BaseModelType")]
+    [XmlType]
     public abstract class BaseModelTemplate<T> : BaseModel
     {
         #region variables

@@ -157,7 +157,7 @@ namespace DataBaseCore
     /// master table.
     /// </summary>
     [Serializable]
-    [XmlType("UsedModelType")]
+    [XmlType]
     public abstract class UsedBaseModelTemplate<T> : UsedBaseModel where T : IComparable, IConvertible
     {
         #region variables

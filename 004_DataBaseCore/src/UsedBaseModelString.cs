@@ -12,7 +12,7 @@ using AutoDataGrid.Models.Tuple.SpecializedOverrides;
 namespace DataBaseCore
 {
 	[Serializable]
-	[XmlType("UsedModelInt")]
+	[XmlType("UsedModelString")]
 	public abstract class UsedBaseModelString : UsedBaseModelTemplate <string>
 	{
 		#region Vars
