@@ -57,7 +57,11 @@ namespace PartsDatabase.Tests
         public UsedPartModel Parent { get; set; }
     }
 
-    // A used record named by number.
+    // A catalogue record and a used record named by number.
+    public class SlotModel : BaseModelInt
+    {
+    }
+
     public class UsedSlotModel : UsedBaseModelInt
     {
         public override UsedBaseModel Clone() => new UsedSlotModel();

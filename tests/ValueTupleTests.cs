@@ -22,6 +22,8 @@ namespace PartsDatabase.Tests
             }
         }
 
+        private static T FromXml<T>(string xml) => (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));
+
         [Fact]
         public void UnitValueIsHeldInTheBaseUnitAndShownInItsOwn()
         {
@@ -75,6 +77,9 @@ namespace PartsDatabase.Tests
             // The narrower tuple compares only the items it knows.
             Assert.True(pair.Compare(triple));
             Assert.False(triple.Compare(pair));
+            // Equality asks both sides, and equal tuples hash alike.
+            Assert.False(pair.Equals(triple));
+            Assert.Single(new HashSet<object> { pair, new SerializableTuple<int, string>(1, "a") });
             Assert.True(triple.Equals(new SerializableTuple<int, string, string>(1, "a", null)));
             Assert.False(triple.Equals(new SerializableTuple<int, string, string>(1, "a", "c")));
 
@@ -102,6 +107,27 @@ namespace PartsDatabase.Tests
             var units = RoundTrip(new UnitValueVariants(new UnitValue("mm", 4), new List<string> { "mm", "m" }));
             Assert.Equal(new UnitValue("mm", 4), units.SelectedValue);
             Assert.IsType<List<string>>(units.Item2);
+
+            // A collection type that can't be resolved comes back as a list.
+            var unknown = FromXml<ValueVariantsString>("<ValueVariantsString><TypeOfCollection>No.Such.List</TypeOfCollection><VariantItem>a</VariantItem></ValueVariantsString>");
+            Assert.Equal(new[] { "a" }, Assert.IsType<List<string>>(unknown.Item2));
+
+            // Switchable variants hold any value.
+            var switchable = RoundTrip(new ValueSwitchableVariantsObject(2, new object[] { 1, 2 }));
+            Assert.Equal(new object[] { 2, 1, 2 }, new[] { switchable.SelectedValue, switchable.Variants[0], switchable.Variants[1] });
+        }
+
+        [Fact]
+        public void TypesKnownToOneSerializerHaveTheirOwnXmlNames()
+        {
+            var types = new[]
+            {
+                typeof(ValueRangeDouble), typeof(ValueRangeDoubleNull), typeof(TypeValueVariants), typeof(TypeUnitValueVariants),
+                typeof(UnitValueVariantsRange), typeof(TypeUnitValueVariantsRange), typeof(BaseValueUnitVariantsRange), typeof(BaseValueTypeUnitVariantsRange),
+                typeof(BaseValueTypeVariants), typeof(BaseValueTypeUnitVariants), typeof(ValueVariantsString), typeof(ValueSwitchableVariantsString),
+                typeof(ValueVariantsObject), typeof(ValueSwitchableVariantsObject), typeof(PartModel), typeof(SlotModel), typeof(UsedPartModel), typeof(UsedSlotModel),
+            };
+            Assert.NotNull(new XmlSerializer(typeof(object), types));
         }
 
         [Fact]
@@ -112,6 +138,9 @@ namespace PartsDatabase.Tests
             Assert.Equal(typeof(string), copy.Type);
             var items = Assert.IsType<ObservableCollection<object>>(copy.Item1);
             Assert.Equal(new object[] { "x", "y" }, items);
+
+            var unknown = FromXml<CollectionType>("<CollectionType><CollectionItem xsi:type=\"xsd:string\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">x</CollectionItem></CollectionType>");
+            Assert.Equal(new object[] { "x" }, Assert.IsType<List<object>>(unknown.Item1));
         }
     }
 }

@@ -74,9 +74,10 @@ namespace AutoDataGrid.Models.Tuple
         public override bool Equals(object obj)
         {
             // Same instance short-circuits to true. A null or differently typed object fails the
-            // type test before Compare runs, so Compare never sees null from here.
+            // type test before Compare runs, so Compare never sees null from here. Both sides
+            // compare, so a narrower tuple never equals a wider one.
             if (this == obj) return true;
-            return (obj is SerializableTuple<T1, T2>) && Compare(obj as SerializableTuple<T1, T2>);
+            return (obj is SerializableTuple<T1, T2>) && Compare(obj as SerializableTuple<T1, T2>) && (obj as SerializableTuple<T1, T2>).Compare(this);
         }
 
         /// <summary>
@@ -85,8 +86,8 @@ namespace AutoDataGrid.Models.Tuple
         /// <returns>Hash code integer value.</returns>
         public override int GetHashCode()
         {
-            // Hashing stays per instance, as inherited from object, and does not follow Compare.
-            return base.GetHashCode();
+            // Equal tuples share their first two items, so those items make the hash.
+            return HashCode.Combine(this._item1, this._item2);
         }
  
         /// <summary>

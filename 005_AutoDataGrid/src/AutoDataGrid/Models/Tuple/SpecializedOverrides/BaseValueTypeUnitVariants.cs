@@ -9,7 +9,7 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     /// base units and converts for display.
     /// </summary>
     [Serializable]
-    [XmlType("BaseValueTypeVariants")]
+    [XmlType("BaseValueTypeUnitVariants")]
     public class BaseValueTypeUnitVariants : ValueVariants<BaseValueTypeUnit, string>
     {
         public BaseValueTypeUnitVariants()

@@ -620,6 +620,8 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
             // Once Item1 is set, this does nothing.
             if (this._item1 == null && this._collection != null)
             {
+                // A missing or unresolvable type name rebuilds a plain list.
+                this._collectionType = this._collectionType ?? typeof(List<object>);
                 // If collection type is array:
                 if (this._collectionType.IsArray)
                 {
@@ -835,6 +837,8 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
         {
             if (this._item2 == null && this._collection != null)
             {
+                // A missing or unresolvable type name rebuilds a plain list.
+                this._collectionType = this._collectionType ?? typeof(List<T2>);
                 // If collection type is array:
                 if (this._collectionType.IsArray)
                 {

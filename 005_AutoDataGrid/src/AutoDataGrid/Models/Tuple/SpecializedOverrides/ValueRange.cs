@@ -196,10 +196,10 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     }
 
     /// <summary>
-    /// Shares the XML type name ValueRangeDouble with ValueRangeDouble.
+    /// ValueRangeDouble with a nullable value.
     /// </summary>
     [Serializable]
-    [XmlType("ValueRangeDouble")]
+    [XmlType("ValueRangeDoubleNull")]
     public class ValueRangeDoubleNull : ValueRange<double?>
     {
         /// <summary>

@@ -234,11 +234,11 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
         /// <summary>
         /// Gets or sets selected value.
         /// </summary>
-        [XmlAttribute("Value")]
+        [XmlElement("Value")]
         public T SelectedValue
         {
-            // The selected value is written as an XML attribute, while the variants are written as
-            // elements.
+            // The selected value is written as a Value element, as the variants are, so an object
+            // value can be stored too.
             get
             {
                 return this._item1;
@@ -270,7 +270,7 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     /// <summary>
     /// Represents variants specific value.
     /// </summary>
-    [XmlType("ValueVariantsString"), Serializable]
+    [XmlType("ValueSwitchableVariantsString"), Serializable]
     public class ValueSwitchableVariantsString : ValueSwitchableVariants<string>
     {
         /// <summary>
@@ -307,7 +307,7 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     /// <summary>
     /// Represents variants specific value.
     /// </summary>
-    [XmlType("ValueVariantsObject"), Serializable]
+    [XmlType("ValueSwitchableVariantsObject"), Serializable]
     public class ValueSwitchableVariantsObject : ValueSwitchableVariants<object>
     {
         /// <summary>
@@ -487,7 +487,7 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     /// <summary>
     /// Specific for unit value variants.
     /// </summary>
-    [XmlType("TypeValueVariants"), Serializable]
+    [XmlType("TypeUnitValueVariants"), Serializable]
     public class TypeUnitValueVariants : ValueVariants<TypeUnitValue, string>
     {
         /// <summary>

@@ -201,10 +201,10 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     }
 
     /// <summary>
-    /// Its XML type name is the same as UnitValueVariantsRange's.
+    /// UnitValueVariantsRange for a value that keeps its quantity type.
     /// </summary>
     [Serializable]
-    [XmlType("UnitValueVariantsRange")]
+    [XmlType("TypeUnitValueVariantsRange")]
     public class TypeUnitValueVariantsRange : 
         ValueVariantsRange<TypeUnitValue>
     {
@@ -222,10 +222,10 @@ namespace AutoDataGrid.Models.Tuple.SpecializedOverrides
     }
 
     /// <summary>
-    /// Its XML type name is the same as BaseValueUnitVariantsRange's.
+    /// BaseValueUnitVariantsRange for a value that keeps its quantity type.
     /// </summary>
     [Serializable]
-    [XmlType("BaseValueUnitVariantsRange")]
+    [XmlType("BaseValueTypeUnitVariantsRange")]
     public class BaseValueTypeUnitVariantsRange : 
         ValueVariantsRange<BaseValueTypeUnit>
     {
