@@ -55,6 +55,11 @@ namespace PartsDatabase.Tests
             Assert.Equal(new[] { "UsedName", "Weight", "Material", "Count", "Components" }, Names(used.Columns));
             Assert.Null(used.Items[0].Parameters["Name"]);
             Assert.Equal(new[] { "Bolt" }, Choices(used.Items[0]).Item2);
+
+            // Deleting the default table from the view leaves it and its records in the model.
+            Assert.True(screen.BaseTables.DeleteTable());
+            Assert.Empty(screen.BaseTables.Grids);
+            Assert.Single(_model.BaseObjectTables["Part"].List);
         }
 
         [Fact]
@@ -247,13 +252,22 @@ namespace PartsDatabase.Tests
             AddParts("Bolt", "Nut");
             _model.AddModel(new UsedPartModel { Name = "Nut" });
 
-            var loaded = new MainDatabaseViewModelSingle(new PartsManagementModel());
+            var model = new PartsManagementModel();
+            var loaded = new MainDatabaseViewModelSingle(model);
             SaveAndLoad(new MainDatabaseViewModelSingle(_model), loaded);
 
             Assert.Equal(new[] { "Bolt", "Nut" }, Choices(loaded.UsedTables.Grids[0].Items[0]).Item2);
             var row = loaded.BaseTables.Grids[0].AddRow();
             row.Parameters["Name"].Value = "Nut";
             Assert.Equal("Nut 1", ((PartModel)row.Model).Name);
+
+            // A file that is no archive leaves the model and its grids as they were.
+            string text = Path.Combine(Path.GetTempPath(), "PartsDatabase.Tests.txt");
+            File.WriteAllText(text, "no archive");
+            Assert.Throws<InvalidDataException>(() => loaded.Load(text, true, true));
+            File.Delete(text);
+            Assert.Equal(3, model.BaseObjectTables["Part"].List.Count);
+            Assert.Equal(3, loaded.BaseTables.Grids[0].Items.Count);
         }
 
         [Fact]

@@ -178,11 +178,11 @@ namespace DataBaseCore
 
 		#endregion
 
-		public void Clear ()
+		public void Clear (bool clearBase = true, bool clearUsed = true)
 		{
-			foreach ( var table in _baseObjectTables.Where (item => item.Value.List != null) )
+			foreach ( var table in _baseObjectTables.Where (item => clearBase  &&  item.Value.List != null) )
 				table.Value.List.Clear ();
-			foreach ( var table in _usedObjectTables.Where (item => item.Value.List != null) )
+			foreach ( var table in _usedObjectTables.Where (item => clearUsed  &&  item.Value.List != null) )
 				table.Value.List.Clear ();
 		}
 

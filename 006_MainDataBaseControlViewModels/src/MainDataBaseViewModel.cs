@@ -220,17 +220,17 @@ namespace MainDataBaseControl.ViewModels
         {
             if (!string.IsNullOrEmpty(fileName))
             {
-                // The model is cleared before the archive is read, so loaded tables do not mix
-                // with earlier ones.
-                _model.Clear();
                 using (ZipArchive archive = System.IO.Compression.ZipFile.OpenRead(fileName))
                 {
+                    // The tables asked for are cleared once the archive is open, so loaded tables
+                    // do not mix with earlier ones and a file that can't be read changes nothing.
+                    _model.Clear(loadBase, loadUsed);
                     // A grid collection is rebuilt only when its Load reports success.
-                    if (UsedTables.Load<UsedBaseModel>(this, archive, false, true, _model.UsedObjectTables, true))
+                    if (loadUsed && UsedTables.Load<UsedBaseModel>(this, archive, false, true, _model.UsedObjectTables, true))
                     {
                         UsedTables.InitGrids(_model.UsedObjectTables, this, null, null, null);
                     }
-                    if (BaseTables.Load<BaseModel>(this, archive, true, false, _model.BaseObjectTables, true))
+                    if (loadBase && BaseTables.Load<BaseModel>(this, archive, true, false, _model.BaseObjectTables, true))
                     {
                         BaseTables.InitGrids(_model.BaseObjectTables, this, null, null);
                     }

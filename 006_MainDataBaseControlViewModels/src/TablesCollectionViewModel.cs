@@ -377,7 +377,8 @@ namespace MainDataBaseControl.ViewModels
                                 grid.AddRecords(records);
                                 // The hierarchy is applied after the records are added, so it has
                                 // rows to attach to.
-                                HierarchicalDataGridViewModel.DeserializeHierarchy(zipArchive.Entries[i + 2].Open(), grid);
+                                using (Stream stream = zipArchive.Entries[i + 2].Open())
+                                    HierarchicalDataGridViewModel.DeserializeHierarchy(stream, grid);
                                 AddGrid(grid, false);
 
                                 // The result stays true only when no grid was added, so a

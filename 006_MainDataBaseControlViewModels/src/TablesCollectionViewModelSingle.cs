@@ -98,8 +98,13 @@ namespace MainDataBaseControl.ViewModels
 
       if(_selectedGrid != null && _parent != null && _parent.Model != null)
       {
-        // The model result is ignored; the table leaves the view even if the model deletion fails.
-        _parent.Model.DeleteTable(_selectedGrid.Name, SelectedGrid.SelectedType);
+        // As in the Variants form, the default table, named like its type, stays in the model
+        // unless removeFromModel is set. The model result is ignored; the table leaves the view
+        // even if the model deletion fails.
+        if(removeFromModel || _selectedGrid.Name != ExtendedTypeName(_selectedGrid.SelectedType))
+        {
+          _parent.Model.DeleteTable(_selectedGrid.Name, SelectedGrid.SelectedType);
+        }
 
         result = _grids.Remove(_selectedGrid);
 
