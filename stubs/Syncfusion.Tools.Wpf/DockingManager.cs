@@ -1,5 +1,5 @@
 // Stand-in for the docking manager of the Syncfusion WPF tools, written from its callers in
-// 001_AutoDataGridWithSyncfusionContro: it keeps the windows and their attached settings as plain
+// AutoDataGridWithSyncfusion: it keeps the windows and their attached settings as plain
 // state, and does no layout or drawing.
 using System.Collections.ObjectModel;
 using System.Windows;

@@ -1,5 +1,5 @@
 // Stand-in for the docking manager of the AvalonDock library, written from its callers in
-// 002_AutoDataGridWithWpfToolkitContro: it holds its layout and settings as plain state, and does
+// AutoDataGridWithWpfToolkit: it holds its layout and settings as plain state, and does
 // no layout or drawing.
 using System;
 using System.Collections;

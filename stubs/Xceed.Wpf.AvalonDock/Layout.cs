@@ -1,5 +1,5 @@
 // Stand-in for the layout model of the AvalonDock library, written from its callers in
-// 002_AutoDataGridWithWpfToolkitContro: containers hold what is put in them, and Float() and Dock()
+// AutoDataGridWithWpfToolkit: containers hold what is put in them, and Float() and Dock()
 // move a document between its pane and a floating window.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
