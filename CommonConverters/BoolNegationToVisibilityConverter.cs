@@ -13,8 +13,6 @@ namespace CommonConverters
         public static readonly BoolNegationToVisibilityConverter Instance = new BoolNegationToVisibilityConverter();
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            object Temp01;
-            Temp01 = Visibility.Collapsed;
             Visibility parameterCollapsed;
             // A Visibility passed as the converter parameter picks the hidden state, e.g. Hidden
             // to keep layout space; anything else means Collapsed.
@@ -23,23 +21,20 @@ namespace CommonConverters
                                      : Visibility.Collapsed;
             if (value is bool)
             {
-                Temp01 = (bool)value ? parameterCollapsed : Visibility.Visible;
-                return Temp01;
+                return (bool)value ? parameterCollapsed : Visibility.Visible;
             }
 
             if (value is string)
             {
-                bool Temp02;
-                if (Boolean.TryParse((string)value, out Temp02))
+                bool parsed;
+                if (Boolean.TryParse((string)value, out parsed))
                 {
-                    Temp01 = Temp02 ? parameterCollapsed : Visibility.Visible;
-                    return Temp01;
+                    return parsed ? parameterCollapsed : Visibility.Visible;
                 }
 
                 // A string that does not parse as a boolean counts as false, so the element stays
                 // visible.
-                Temp01 = Visibility.Visible;
-                return Temp01;
+                return Visibility.Visible;
             }
 
             // Any other value, null included, throws.
@@ -48,8 +43,7 @@ namespace CommonConverters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            object Temp01;
-            Temp01 = true;
+            object result = true;
             if (value is Visibility)
             {
                 Visibility parameterCollapsed;
@@ -57,10 +51,10 @@ namespace CommonConverters
                                          ? (Visibility)parameter
                                          : Visibility.Collapsed;
                 // Only the chosen hidden state maps back to true. Non-Visibility input gives true.
-                Temp01 = (Visibility)value == parameterCollapsed;
+                result = (Visibility)value == parameterCollapsed;
             }
 
-            return Temp01;
+            return result;
         }
     }
 }

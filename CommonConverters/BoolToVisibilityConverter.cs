@@ -10,8 +10,6 @@ namespace CommonConverters
         public static readonly BoolToVisibilityConverter Instance = new BoolToVisibilityConverter();
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            object Temp01;
-            Temp01 = Visibility.Visible;
             Visibility parameterCollapsed;
             // The parameter chooses the hidden state; without a Visibility parameter, false
             // collapses the element.
@@ -20,22 +18,19 @@ namespace CommonConverters
                                      : Visibility.Collapsed;
             if (value is bool)
             {
-                Temp01 = (bool)value ? Visibility.Visible : parameterCollapsed;
-                return Temp01;
+                return (bool)value ? Visibility.Visible : parameterCollapsed;
             }
 
             if (value is string)
             {
-                bool Temp02;
-                if (Boolean.TryParse((string)value, out Temp02))
+                bool parsed;
+                if (Boolean.TryParse((string)value, out parsed))
                 {
-                    Temp01 = Temp02 ? Visibility.Visible : parameterCollapsed;
-                    return Temp01;
+                    return parsed ? Visibility.Visible : parameterCollapsed;
                 }
 
                 // A string that does not parse as a boolean hides the element, the same as false.
-                Temp01 = parameterCollapsed;
-                return Temp01;
+                return parameterCollapsed;
             }
 
             // Values that are neither bool nor string, null included, throw.
@@ -44,15 +39,14 @@ namespace CommonConverters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            object Temp01;
-            Temp01 = true;
+            object result = true;
             if (value is Visibility)
             {
                 // Hidden and Collapsed both map back to false. Non-Visibility input gives true.
-                Temp01 = (Visibility)value == Visibility.Visible;
+                result = (Visibility)value == Visibility.Visible;
             }
 
-            return Temp01;
+            return result;
         }
     }
 }

@@ -755,13 +755,13 @@ namespace CommonConverters
 			}
 			// Trial division runs downward from about half the numerator. After each hit the
 			// search restarts from the new half, so 6/8 becomes 3/4.
-			for (var wipeNum = (numerator / 2) + 1; wipeNum > 1; wipeNum--)
+			for (var divisor = (numerator / 2) + 1; divisor > 1; divisor--)
 			{
-				if ((numerator % wipeNum) + (denominator % wipeNum) == 0)
+				if ((numerator % divisor) + (denominator % divisor) == 0)
 				{
-					numerator /= wipeNum;
-					denominator /= wipeNum;
-					wipeNum = numerator / 2;
+					numerator /= divisor;
+					denominator /= divisor;
+					divisor = numerator / 2;
 				}
 			}
 		}
