@@ -117,8 +117,8 @@ namespace DataBaseCore
                 {
                     name = TypeName();
                 }
-                // The indexer is used directly, so an unknown type name fails here rather than
-                // returning null.
+                // The tables' indexer gives null for an unknown type name, which leaves the names
+                // as they are.
                 var baseTable = managementModel.BaseObjectTables[name];
                 if (baseTable != null)
                 {
@@ -150,24 +150,24 @@ namespace DataBaseCore
 
                             // Hierarchical tables can hold entries in properties typed as the used
                             // model. Those nested references also get fresh name lists.
-                            var sameHierics = managementModel.UsedObjectTables
+                            var hierarchicalTables = managementModel.UsedObjectTables
                                 .Where((item) => item.Value.SupportHierarchical)
                                 .Select((item) => item.Value).ToArray();
-                            if (sameHierics.Length > 0)
+                            if (hierarchicalTables.Length > 0)
                             {
-                                foreach (var sameHeric in sameHierics)
+                                foreach (var hierarchicalTable in hierarchicalTables)
                                 {
-                                    var properties = sameHeric.Type.GetProperties();
-                                    bool refBool(System.Reflection.PropertyInfo prop) => IsTypeReferencedType(prop.PropertyType, usedTable.Type);
-                                    var props = properties.Where(refBool).ToArray();
-                                    var sameHericsList = sameHeric.List;
-                                    if (sameHericsList != null)
+                                    var properties = hierarchicalTable.Type.GetProperties();
+                                    bool isUsedTypeProperty(System.Reflection.PropertyInfo prop) => IsTypeReferencedType(prop.PropertyType, usedTable.Type);
+                                    var props = properties.Where(isUsedTypeProperty).ToArray();
+                                    var hierarchicalList = hierarchicalTable.List;
+                                    if (hierarchicalList != null)
                                     {
-                                        foreach (var sameHeric2 in sameHericsList)
+                                        foreach (var hierarchicalEntry in hierarchicalList)
                                         {
                                             foreach (var prop in props)
                                             {
-                                                var value = prop.GetValue(sameHeric2) as UsedBaseModel;
+                                                var value = prop.GetValue(hierarchicalEntry) as UsedBaseModel;
                                                 // An unset property, such as a root's parent, is skipped.
                                                 value?.SetPartName(baseList);
                                             }

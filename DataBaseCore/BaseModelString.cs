@@ -17,8 +17,7 @@ namespace DataBaseCore
         {
             int id = 1;
             string name = targetName;
-            M refObj;
-            while ((refObj = table.FirstOrDefault((item) => !ReferenceEquals(item, reference) && (item as BaseModelTemplate<string>).Name == name)) != null)
+            while (table.FirstOrDefault((item) => !ReferenceEquals(item, reference) && (item as BaseModelTemplate<string>).Name == name) != null)
             {
                 // The suffix is always added to the original Name, not to the last candidate. For
                 // example, "A" becomes "A 1", then "A 2".

@@ -84,10 +84,9 @@ namespace DataBaseCore
         protected override void SetNameReference<M>(IList<M> table, M reference, ref int targetName, ref bool result, bool number = false)
         {
             int name = targetName;
-            M refObj = null;
             // Increments until no other entry uses the number. For example, 5 with 5 and 6 taken
             // by others becomes 7.
-            while ((refObj = table.FirstOrDefault((item) => !ReferenceEquals(item, reference) && (item as BaseModelTemplate<int>).Name == name)) != null)
+            while (table.FirstOrDefault((item) => !ReferenceEquals(item, reference) && (item as BaseModelTemplate<int>).Name == name) != null)
             {
                 name++;
                 result = true;
@@ -100,7 +99,7 @@ namespace DataBaseCore
             int name = targetName;
             // Does not exclude this record. If it is in the table, the loop always increments at
             // least once.
-            while ((table.FirstOrDefault((item) => (item as BaseModelTemplate<int>).Name == name)) != null)
+            while (table.FirstOrDefault((item) => (item as BaseModelTemplate<int>).Name == name) != null)
             {
                 name++;
                 result = true;

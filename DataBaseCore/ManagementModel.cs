@@ -52,11 +52,6 @@ namespace DataBaseCore
 			// InitTables also runs from ResetDataTables, so the static ManagementModel always
 			// points at the model last initialised.
 			BaseModel.ManagementModel     = this;
-			BaseModel.ManagementModel     = this;
-			BaseModel.ManagementModel     = this;
-			BaseModel.ManagementModel     = this;
-			BaseModel.ManagementModel     = this;
-			BaseModel.ManagementModel     = this;
 
 			// The derived class fills the tables first; SetConnections then walks the used tables
 			// it created.

@@ -32,9 +32,9 @@ namespace DataBaseCore
         #region methods
         public bool IsNameUpdate() => _isNameUpdate;
 
-        public void SetNameUpdate(bool nU)
+        public void SetNameUpdate(bool nameUpdate)
         {
-            _isNameUpdate = nU;
+            _isNameUpdate = nameUpdate;
         }
 
         public abstract UsedBaseModel Clone();
@@ -68,8 +68,7 @@ namespace DataBaseCore
         {
             if (managementModel == null)
             {
-                // Both operands refer to the same static field.
-                managementModel = BaseModel._managementModel ?? _managementModel;
+                managementModel = _managementModel;
             }
         }
 
@@ -169,7 +168,7 @@ namespace DataBaseCore
         protected T _name;
         #endregion
 
-        #region contructors
+        #region constructors
         protected UsedBaseModelTemplate(UsedBaseModelTemplate<T> reference) : base(reference)
         {
             _usedName = new ValueVariants<T>(reference._usedName);
@@ -375,10 +374,9 @@ namespace DataBaseCore
         protected override void SetNameReference<M>(IList<M> table, M reference, ref int targetName, ref bool result, bool number = false)
         {
             int name = targetName;
-            M refObj = null;
             // Compares the raw field of other entries, skipping the reference, and counts upward
             // past each clash.
-            while ((refObj = table.FirstOrDefault((item) => !ReferenceEquals(item, reference) && (item as UsedBaseModelInt)._name == name)) != null)
+            while (table.FirstOrDefault((item) => !ReferenceEquals(item, reference) && (item as UsedBaseModelInt)._name == name) != null)
             {
                 name++;
                 result = true;

@@ -21,7 +21,7 @@ namespace DataBaseCore
 
 		#endregion
 
-		#region Constuctors
+		#region Constructors
 
 		protected UsedBaseModelString () {}
 
