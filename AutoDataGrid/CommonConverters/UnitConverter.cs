@@ -12,66 +12,66 @@ namespace CommonConverters
     {
         #region Custom
         /// <summary>
-        /// This holds the same double as Math.PI; it is used only for the radian factor.
+        /// Math.PI under the converter's own name; it is used only for the radian factor.
         /// </summary>
-        public const double PI = 3.141592653589793;
+        public const double PI = Math.PI;
         /// <summary>Неопределено</summary>
-        public const int Unknown = 0;
+        public const int Unknown = (int)UnitType.Unknown;
         /// <summary>
         /// NoUnit is a type number kept next to Unknown; none of the tables here is filled for it.
         /// </summary>
-        public const int NoUnit = Unknown + 25;
+        public const int NoUnit = (int)UnitType.NoUnit;
         #region Base
         // Длина
-        private const int length = 1;
+        private const int length = (int)UnitType.Length;
         // Угол
-        private const int angle = 2;
+        private const int angle = (int)UnitType.Angle;
         // Масса
-        private const int mass = 3;
+        private const int mass = (int)UnitType.Mass;
         // Заряд
-        private const int electricCharge = 4;
+        private const int electricCharge = (int)UnitType.ElectricCharge;
         // Время
-        private const int time = 5;
+        private const int time = (int)UnitType.Time;
         // Температура
-        private const int temperature = 6;
+        private const int temperature = (int)UnitType.Temperature;
         // Валюты
-        private const int currency = 7;
+        private const int currency = (int)UnitType.Currency;
         #endregion
         #region Derivative
         // Площадь
-        private const int area = 8;
+        private const int area = (int)UnitType.Area;
         // Объем
-        private const int volume = 9;
+        private const int volume = (int)UnitType.Volume;
         // Трансляционная скорость
-        private const int translationalVelocity = 10;
+        private const int translationalVelocity = (int)UnitType.TranslationalVelocity;
         // Трансляционное ускорение
-        private const int translationalAcceleration = 11;
+        private const int translationalAcceleration = (int)UnitType.TranslationalAcceleration;
         // Угловая скорость
-        private const int angularVelocity = 12;
+        private const int angularVelocity = (int)UnitType.AngularVelocity;
         // Угловое ускорение
-        private const int angularAcceleration = 13;
+        private const int angularAcceleration = (int)UnitType.AngularAcceleration;
         // Трансляционный импульс
-        private const int translationalMomentum = 14;
+        private const int translationalMomentum = (int)UnitType.TranslationalMomentum;
         // Угловой импульс
-        private const int angularMomentum = 15;
+        private const int angularMomentum = (int)UnitType.AngularMomentum;
         // Плотность
-        private const int massDensity = 16;
+        private const int massDensity = (int)UnitType.MassDensity;
         // Электрическая плотность
-        private const int electricChargeDensity = 17;
+        private const int electricChargeDensity = (int)UnitType.ElectricChargeDensity;
         // Сила
-        private const int force = 18;
+        private const int force = (int)UnitType.Force;
         // Давление
-        private const int pressure = 19;
+        private const int pressure = (int)UnitType.Pressure;
         // Плотность силы
-        private const int forceDensity = 20;
+        private const int forceDensity = (int)UnitType.ForceDensity;
         // Момент инерции
-        private const int momentOfInertia = 21;
+        private const int momentOfInertia = (int)UnitType.MomentOfInertia;
         // Крутящий момент
-        private const int torque = 22;
+        private const int torque = (int)UnitType.Torque;
         // Энергия
-        private const int energy = 23;
+        private const int energy = (int)UnitType.Energy;
         // Мощность
-        private const int power = 24;
+        private const int power = (int)UnitType.Power;
         #endregion
         #endregion
         /// <summary>
@@ -114,9 +114,8 @@ namespace CommonConverters
             _available = new Dictionary<int, Dictionary<string, bool>>();
             _dynamicFactors = new List<Tuple<int, string>>();
             int key;
-            // The integer keys of every table come from the UnitType enum cast to int. The private
-            // type constants above must equal those enum values, or the Fill methods index missing
-            // keys and throw KeyNotFoundException in the type initializer.
+            // The integer keys of every table come from the UnitType enum cast to int, as do the
+            // private type constants above, so the Fill methods find their tables.
             foreach (UnitType unit in Enum.GetValues(typeof(UnitType)))
             {
                 key = (int)unit;
@@ -333,14 +332,14 @@ namespace CommonConverters
                 }
             }
         }
-        private static void AvailableSet(Dictionary<string, bool> available, string key, string refernceKey)
+        private static void AvailableSet(Dictionary<string, bool> available, string key, string referenceKey)
         {
             // The reference key must already exist, or the indexer throws KeyNotFoundException.
             // Callers below set each alias from one set just before it, so their order matters.
             if (available.ContainsKey(key))
-                available[key] = available[refernceKey];
+                available[key] = available[referenceKey];
             else
-                available.Add(key, available[refernceKey]);
+                available.Add(key, available[referenceKey]);
         }
         #endregion
         #region Units
@@ -528,7 +527,7 @@ namespace CommonConverters
             TemperatureAvailable();
         }
         #endregion
-        #region Curerency
+        #region Currency
         /// <summary>
         /// Доступные единицы валют
         /// </summary>

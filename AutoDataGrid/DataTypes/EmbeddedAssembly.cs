@@ -74,10 +74,10 @@ namespace DataTypes
                 // resource's hash, so an unchanged copy is left alone.
                 if (File.Exists(filepath))
                 {
-                    var readedAssembly = File.ReadAllBytes(filepath);
-                    var fileHash = BitConverter.ToString(sha1CryptoServiceProvider.ComputeHash(readedAssembly)).Replace("-", string.Empty);
+                    var storedAssembly = File.ReadAllBytes(filepath);
+                    var fileHash = BitConverter.ToString(sha1CryptoServiceProvider.ComputeHash(storedAssembly)).Replace("-", string.Empty);
                     // check if stored assembly have the same hash
-                    needNewWrite = resourceHash == fileHash ? false : true;
+                    needNewWrite = resourceHash != fileHash;
                 }
                 else
                 {
