@@ -266,12 +266,12 @@ namespace MainDataBaseControl.ViewModels
                 {
                     if (model is UsedBaseModel)
                     {
-                        UsedBaseModel uModel = model as UsedBaseModel;
+                        UsedBaseModel usedModel = model as UsedBaseModel;
                         if (name != "UsedName" && name != null)
                         {
                             // MakeNameCustom runs only when IsNameUpdate is false, and neither
                             // runs when updateName is false.
-                            if (updateName && (uModel.IsNameUpdate() || uModel.MakeNameCustom(name, _model)))
+                            if (updateName && (usedModel.IsNameUpdate() || usedModel.MakeNameCustom(name, _model)))
                             {
                                 row.UpdateRow("UsedName", flags);
                             }
@@ -280,9 +280,9 @@ namespace MainDataBaseControl.ViewModels
                         {
                             // The name-update flag is true only while the whole row is refreshed
                             // and is cleared again afterwards.
-                            uModel.SetNameUpdate(true);
+                            usedModel.SetNameUpdate(true);
                             row.UpdateRow(flags, true);
-                            uModel.SetNameUpdate(false);
+                            usedModel.SetNameUpdate(false);
                         }
                     }
                     else
@@ -355,14 +355,14 @@ namespace MainDataBaseControl.ViewModels
             if (rows.Any())
                 SetSelectedGrid(rows.First());
             // Lazy projection, enumerated once by AddModels and again by FirstOrDefault.
-            var params1 = rows.Select(item => item.Model);
-            if (result = _model.AddModels(params1))
+            var models = rows.Select(item => item.Model);
+            if (result = _model.AddModels(models))
             {
                 UpdateName(rows);
             }
             // Only the first model of the range is passed. An empty range passes null, which
             // UpdateBase ignores.
-            UpdateBase(params1.FirstOrDefault() as BaseModel);
+            UpdateBase(models.FirstOrDefault() as BaseModel);
             return result;
         }
 
@@ -385,14 +385,14 @@ namespace MainDataBaseControl.ViewModels
 
             if (rows != null)
             {
-                var params1 = rows.Select(item => item.Model);
+                var models = rows.Select(item => item.Model);
                 if (_model != null)
                 {
                     var row = rows.FirstOrDefault();
                     // The table name comes from the first row, while names are refreshed against
                     // the last model.
-                    result = result || _model.RemoveModels(params1, row != null && row.Parent != null ? row.Parent.Name : null);
-                    UpdateNames(params1.LastOrDefault());
+                    result = result || _model.RemoveModels(models, row != null && row.Parent != null ? row.Parent.Name : null);
+                    UpdateNames(models.LastOrDefault());
                 }
             }
             return result;

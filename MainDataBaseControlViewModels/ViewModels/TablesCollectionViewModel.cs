@@ -173,13 +173,13 @@ namespace MainDataBaseControl.ViewModels
             }
         }
 
-        public void UpdatePossibleNamesInUsingTables(string name, TableModel<BaseModel> dict)
+        public void UpdatePossibleNamesInUsingTables(string name, TableModel<BaseModel> table)
         {
-            if (dict != null && dict.List != null)
+            if (table != null && table.List != null)
             {
                 // The last record is used, or a new instance of the table type when the list is
                 // empty. This needs a parameterless constructor, or Activator throws.
-                BaseModel model = dict.List.LastOrDefault() ?? Activator.CreateInstance(dict.Type) as BaseModel;
+                BaseModel model = table.List.LastOrDefault() ?? Activator.CreateInstance(table.Type) as BaseModel;
 
                 if (model != null)
                     _parent.UpdateBase(model);
@@ -328,12 +328,12 @@ namespace MainDataBaseControl.ViewModels
                         // columns are deserialized from it, rather than being read from the zip
                         // stream directly.
                         using (Stream stream = zipArchive.Entries[i + 1].Open())
-                        using (MemoryStream stream1 = new MemoryStream())
+                        using (MemoryStream memoryStream = new MemoryStream())
                         {
-                            stream.CopyTo(stream1);
-                            stream1.Seek(0, SeekOrigin.Begin);
+                            stream.CopyTo(memoryStream);
+                            memoryStream.Seek(0, SeekOrigin.Begin);
 
-                            columnsNames = HierarchicalDataGridViewModel.DeserializeColumns(stream1).Select((item) => item.Name);
+                            columnsNames = HierarchicalDataGridViewModel.DeserializeColumns(memoryStream).Select((item) => item.Name);
                         }
 
                         Type type = null;
@@ -348,9 +348,9 @@ namespace MainDataBaseControl.ViewModels
                         }
                         else
                         {
-                            var temptype = models.FirstOrDefault(item => entry.Name.Contains(item.Value.Type.Name));
-                            if (temptype.Value != null)
-                                type = temptype.Value.Type;
+                            var table = models.FirstOrDefault(item => entry.Name.Contains(item.Value.Type.Name));
+                            if (table.Value != null)
+                                type = table.Value.Type;
                         }
 
                         if (type != null)
@@ -398,13 +398,13 @@ namespace MainDataBaseControl.ViewModels
 
         public void Validate(ref string message, ref bool result)
         {
-            foreach (var pair in AllGrids)
+            foreach (var grid in AllGrids)
             {
-                string name = pair.Name;
-                bool local = pair.ValidateProcess(ref message, name);
+                string name = grid.Name;
+                bool valid = grid.ValidateProcess(ref message, name);
                 // Every grid is validated even after one fails, so the message gathers all the
                 // errors.
-                result &= local;
+                result &= valid;
             }
         }
 
@@ -413,11 +413,11 @@ namespace MainDataBaseControl.ViewModels
             bool result = true;
 
             string message = null;
-            foreach (var pair in AllGrids)
+            foreach (var grid in AllGrids)
             {
-                string name = pair.Name;
-                bool local = pair.ValidateProcess(ref message, name);
-                result &= local;
+                string name = grid.Name;
+                bool valid = grid.ValidateProcess(ref message, name);
+                result &= valid;
             }
 
             // The message box is shown only when validation fails, with the footer added after a
@@ -450,9 +450,9 @@ namespace MainDataBaseControl.ViewModels
                         // This goes backwards, from the last row to the first.
                         for (int i = grid.Items.Count - 1; i >= 0; i--)
                         {
-                            var rrow = grid.Items[i];
-                            if (rrow != null)
-                                this.SetParamValue(rrow, "Name");
+                            var row = grid.Items[i];
+                            if (row != null)
+                                this.SetParamValue(row, "Name");
                         }
                     }
                 }
@@ -492,8 +492,8 @@ namespace MainDataBaseControl.ViewModels
                         IEnumerable<ParameterTypedCollectionViewModel> parameters = row.Parameters.Values.OfType<ParameterTypedCollectionViewModel>();
                         // The match is by type-name suffix, so other types whose names end with
                         // the same text also match.
-                        foreach (var testParam in parameters.Where((item) => item.Type.Name.EndsWith(type.Name)))
-                            SetAllParamPartNames(testParam.Collection);
+                        foreach (var parameter in parameters.Where((item) => item.Type.Name.EndsWith(type.Name)))
+                            SetAllParamPartNames(parameter.Collection);
                     }
                 }
             }

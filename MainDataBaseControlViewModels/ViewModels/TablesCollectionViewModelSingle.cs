@@ -83,7 +83,7 @@ namespace MainDataBaseControl.ViewModels
         var type = model.GetType();
 
         // Matches a grid if any of its types ends with the model's type name.
-        foreach(var grid in Grids.Where(item => item.Types.FirstOrDefault(tpe => tpe.Name.EndsWith(type.Name)) != null))
+        foreach(var grid in Grids.Where(item => item.Types.FirstOrDefault(gridType => gridType.Name.EndsWith(type.Name)) != null))
         {
           SetAllParamPartNames(grid);
         }

@@ -257,9 +257,9 @@ namespace MainDataBaseControl.ViewModels
       {
         var result = new List<HierarchicalDataGridViewModel>();
 
-        foreach(var g in GridsCollection)
+        foreach(var grids in GridsCollection)
         {
-          result.AddRange(g.TablesCollection);
+          result.AddRange(grids.TablesCollection);
         }
 
         return result;
@@ -438,30 +438,30 @@ namespace MainDataBaseControl.ViewModels
           key = _parent.Model.UsedObjectTables.MakeKeyUnique(key,
                                                              Math.Max(1, Grids.Count));
 
-          var temp =
+          var table =
             new KeyValuePair<string, TableModel<UsedBaseModel>>(key,
                                                                 new TableModel<UsedBaseModel>(new List<UsedBaseModel>(),
                                                                                               type,
                                                                                               true));
 
-          _parent.Model.UsedObjectTables.Add(key, temp.Value, type, ManagementModel);
+          _parent.Model.UsedObjectTables.Add(key, table.Value, type, ManagementModel);
 
-          return InitGrid(temp, _parent, (List<string>)null, true, null, _manager);
+          return InitGrid(table, _parent, null, true, null, _manager);
         }
         else
         {
           key = _parent.Model.BaseObjectTables.MakeKeyUnique(key,
                                                              Math.Max(1, Grids.Count));
 
-          var temp =
+          var table =
             new KeyValuePair<string, TableModel<BaseModel>>(key,
                                                             new TableModel<BaseModel>(new List<BaseModel>(),
                                                                                       type,
                                                                                       true));
 
-          _parent.Model.BaseObjectTables.Add(key, temp.Value, type, ManagementModel);
+          _parent.Model.BaseObjectTables.Add(key, table.Value, type, ManagementModel);
 
-          return InitGrid(temp, _parent, true, null, _manager);
+          return InitGrid(table, _parent, true, null, _manager);
         }
       }
 
@@ -478,7 +478,7 @@ namespace MainDataBaseControl.ViewModels
 
       if(_selectedGrid != null && _parent != null && _parent.Model != null)
       {
-        var temp = _selectedGrids;
+        var shownGrids = _selectedGrids;
 
         _selectedGrids = _gridsCollection.FirstOrDefault(item => item.TablesCollection.Contains(_selectedGrid));
 
@@ -510,7 +510,7 @@ namespace MainDataBaseControl.ViewModels
           SelectedGrid = null;
         }
 
-        _selectedGrids = temp;
+        _selectedGrids = shownGrids;
       }
 
       return result;

@@ -63,11 +63,11 @@ namespace MainDataBaseControl.ViewModels
                 // Null stays null both ways. The assembly-qualified name lets Type.GetType find
                 // the type outside this assembly; a name that can't be resolved yields a null
                 // DataType rather than an exception.
-                return _item3 == null ? (string)null : _item3.AssemblyQualifiedName;
+                return _item3 == null ? null : _item3.AssemblyQualifiedName;
             }
             set
             {
-                _item3 = value == null ? (Type)null : Type.GetType(value);
+                _item3 = value == null ? null : Type.GetType(value);
             }
         }
 
