@@ -33,7 +33,6 @@ namespace AutoDataGridWithWpfToolkit.Controls
 	    private static Assembly LoadFromResources(string resourceName)
 	    {
 		    var assembly = Assembly.GetAssembly(typeof(DockableWindowsControl));
-		    var list = assembly.GetManifestResourceNames();
 			using (var stream = assembly.GetManifestResourceStream(resourceName))
 		    {
 				if (stream == null) return null;
@@ -147,10 +146,10 @@ namespace AutoDataGridWithWpfToolkit.Controls
 			// non-UserDefined DockOptions still follow their own setting; every other group uses
 			// targetState. The previous default is put back afterwards, but only if ManagerState
 			// returns without throwing.
-			var reverseTarget = DockableTabsViewModel.CommonDockOptions ;
+			var previousOptions = DockableTabsViewModel.CommonDockOptions ;
 			DockableTabsViewModel.CommonDockOptions = targetState;
 			ManagerState();
-			DockableTabsViewModel.CommonDockOptions = reverseTarget;
+			DockableTabsViewModel.CommonDockOptions = previousOptions;
 		}
 		#endregion
 
@@ -183,14 +182,14 @@ namespace AutoDataGridWithWpfToolkit.Controls
 						// Only document panes one level inside a pane group are visited. Groups
 						// nested deeper are skipped.
 						ILayoutDocumentPane[] panes = group.Children.ToArray();
-						foreach (var lpan in panes)
+						foreach (var pane in panes)
 						{
-							ContainerState(lpan, vm);
+							ContainerState(pane, vm);
 						}
 					}
 				}
-				var fw = manager.FloatingWindows.ToArray();
-				foreach (var w in fw)
+				var floatingWindows = manager.FloatingWindows.ToArray();
+				foreach (var w in floatingWindows)
 				{
 					// If a window's model is not a LayoutFloatingWindow, the cast gives null and
 					// ContainerState ignores it.
