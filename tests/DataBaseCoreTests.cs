@@ -85,7 +85,7 @@ namespace PartsDatabase.Tests
         }
 
         [Fact]
-        public void RenamingAMasterToATakenNameIsMendedAndTheChoicesFollow()
+        public void RenamingAMasterToATakenNameMakesItUniqueAndTheChoicesFollow()
         {
             AddPart("Bolt");
             var nut = AddPart("Nut");
